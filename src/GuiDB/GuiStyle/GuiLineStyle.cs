@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.IO;
+using System.Collections.ObjectModel;
+
+namespace GuiDB
+{
+    /// <summary>
+    /// 线型管理
+    /// </summary>
+    public class GuiLineStyleManage
+    {
+        /// <summary>
+        /// 图纸线型表
+        /// </summary>
+        public ObservableCollection<GuiLineStyle> LineStyleInfoList = new ObservableCollection<GuiLineStyle>();
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        public GuiLineStyleManage()
+        {
+        }
+        public GuiLineStyleManage(ObservableCollection<GuiLineStyle> lineStyleInfoList)
+        {
+            LineStyleInfoList = lineStyleInfoList;
+        }
+
+        /// <summary>
+        /// 添加一个线型
+        /// </summary>
+        /// <param name="GPens"></param>
+        /// <param name="lineStyleInfo"></param>
+        public  void Add(List<List<Pen>> GPens, GuiLineStyle lineStyleInfo)
+        {
+            lineStyleInfo.Index = GPens.Count;
+            LineStyleInfoList.Add(lineStyleInfo);
+            GPens.Add(lineStyleInfo.pen);
+        }
+
+
+        /// <summary>
+        /// 获取启用的线型
+        /// </summary>
+        /// <returns></returns>
+        public ObservableCollection<GuiLineStyle> GetUseLineStyleList()
+        {
+            ObservableCollection<GuiLineStyle> datas = new ObservableCollection<GuiLineStyle>();
+            foreach(GuiLineStyle g in LineStyleInfoList)
+            {
+                if(g.ifUse)
+                {
+                    datas.Add(g);
+                }
+            }
+            return datas;
+        }
+
+        /// <summary>
+        /// 保存线型
+        /// </summary>
+        /// <param name="softPath"></param>
+        /// <param name="name"></param>
+        public void LineStyleSave(string softPath, string name)
+        {
+            FileStream fs = File.Create(softPath + "\\" + name);
+            BinaryWriter binaryWriter = new BinaryWriter(fs);
+            binaryWriter.Write(0);
+            ObservableCollection<GuiLineStyle> data = GetUseLineStyleList();
+            binaryWriter.Write(data.Count);
+            foreach (GuiLineStyle s in data)
+            {
+                s.DataSave(binaryWriter);
+            }
+            binaryWriter.Flush();
+            binaryWriter.Close();
+            fs.Close();
+        }
+
+        /// <summary>
+        /// 载入线型
+        /// </summary>
+        /// <param name="softPath"></param>
+        /// <param name="name"></param>
+        public void LineStyleLoad(string softPath, string name)
+        {
+            if (File.Exists(softPath + "\\" + name))
+            {
+                FileStream fs = new FileStream(softPath + "\\" + name, FileMode.Open, FileAccess.Read);
+                BinaryReader binaryReader = new BinaryReader(fs);
+                int bin = 0;
+                bin = binaryReader.ReadInt32();
+                if (bin == 0)
+                {
+                    int count = 0;
+                    count = binaryReader.ReadInt32();
+                    for (int i = 0; i < count; i++)
+                    {
+                        GuiLineStyle s = new GuiLineStyle();
+                        s.DataLoad(binaryReader);
+                        LineStyleInfoList.Add(s);
+                    }
+                }
+                binaryReader.Close();
+                fs.Close();
+            }
+        }
+    }
+}
