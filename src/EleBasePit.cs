@@ -3,14 +3,14 @@ using System.ComponentModel;
 using System.IO;
 using System.Collections.Generic;
 
-using QuavomexMath;
+using CyvaZa;
 using SyteNix;
 
-namespace IxreNix
+namespace GuiDB
 {
     //集水坑
     [Serializable]
-    public class QuavomexBasePit : DbElement
+    public class GuiBasePit : DbElement
     {
         //坑名称
         [Category("集水坑参数")]
@@ -253,12 +253,12 @@ namespace IxreNix
             name = "集水坑" + _h1.ToString() + "厚_" + _s1.ToString() + "x" + _b1.ToString();
         }
 
-        public QuavomexBasePit()
+        public GuiBasePit()
         {
             UniqueId = Guid.NewGuid().ToString();
         }
 
-        public QuavomexBasePit(DbPt pt, int s1, int b1, int h1, double level, double slopeAng, double disOffset, double angRotate)
+        public GuiBasePit(DbPt pt, int s1, int b1, int h1, double level, double slopeAng, double disOffset, double angRotate)
         {
 
             UniqueId = Guid.NewGuid().ToString();
@@ -366,7 +366,7 @@ namespace IxreNix
         }
         public override void EleMove(double X, double Y)
         {
-            QuavomexBasePit beforeMove = EleCopy(true) as QuavomexBasePit;
+            GuiBasePit beforeMove = EleCopy(true) as GuiBasePit;
 
             for (int i = 0; i < ConPts.Count; i++)
             {
@@ -379,7 +379,7 @@ namespace IxreNix
         }
         public override void EleMove_s(double X, double Y)
         {
-            QuavomexBasePit beforeMove = EleCopy(true) as QuavomexBasePit;
+            GuiBasePit beforeMove = EleCopy(true) as GuiBasePit;
 
             for (int i = 0; i < ConPts.Count; i++)
             {
@@ -393,7 +393,7 @@ namespace IxreNix
         }
         public override void EleMove_r(DbPt pt, double ang)
         {
-            QuavomexBasePit beforeMove = EleCopy(true) as QuavomexBasePit;
+            GuiBasePit beforeMove = EleCopy(true) as GuiBasePit;
             Ang += ang * 180 / Math.PI;
 
             for (int i = 0; i < ConPts.Count; i++)
@@ -407,7 +407,7 @@ namespace IxreNix
         }
         public override void EleMove_m(DbLine line)
         {
-            QuavomexBasePit beforeMove = EleCopy(true) as QuavomexBasePit;
+            GuiBasePit beforeMove = EleCopy(true) as GuiBasePit;
 
             DbLine tl = GMath.LineRotate(ConPts[0],new DbLine( ConPts[0], new DbPt(ConPts[0].X, ConPts[0].Y + 1000), 9), Ang * Math.PI / 180);
 
@@ -426,7 +426,7 @@ namespace IxreNix
 
         public override DbElement BackDbEle_s(double X, double Y)
         {
-            QuavomexBasePit ele = EleCopy(true) as QuavomexBasePit;
+            GuiBasePit ele = EleCopy(true) as GuiBasePit;
 
             ele.ConPts[0].MoveSelf(X, Y);
 
@@ -436,7 +436,7 @@ namespace IxreNix
         }
         public override DbElement BackDbEle_r(DbPt pt, double ang)
         {
-            QuavomexBasePit ele = EleCopy(true) as QuavomexBasePit;
+            GuiBasePit ele = EleCopy(true) as GuiBasePit;
 
             ele.ConPts[0].RotateSelf(pt, ang);
             ele.Ang += ang * 180 / Math.PI;
@@ -446,7 +446,7 @@ namespace IxreNix
         }
         public override DbElement BackDbEle_m(DbLine line)
         {
-            QuavomexBasePit ele = EleCopy(true) as QuavomexBasePit;
+            GuiBasePit ele = EleCopy(true) as GuiBasePit;
 
             ele.ConPts[0].MirrorSelf(line);
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 using System.IO;
-using System.Windows.Media.Media3D;
 
 using SharpDX;
 
@@ -893,10 +892,10 @@ namespace GuiDB
                 Texts.AddRange(WallLimb1.Texts);
 
                 // 肢2
-                DbPt pt01 = CP.Move(0, -b2 - b3);
-                pt01 = CyvaZa.GMath.PtRotate(CP, pt01, Ang);
-                DbPt pt02 = CP.Move(h2, -b2 - b3);
-                pt02 = CyvaZa.GMath.PtRotate(CP, pt02, Ang);
+                DbPt pt01b = CP.Move(0, -b2 - b3);
+                pt01b = CyvaZa.GMath.PtRotate(CP, pt01b, Ang);
+                DbPt pt02b = CP.Move(h2, -b2 - b3);
+                pt02b = CyvaZa.GMath.PtRotate(CP, pt02b, Ang);
                 DbPt pt03 = CP.Move(h2, b1);
                 pt03 = CyvaZa.GMath.PtRotate(CP, pt03, Ang);
                 DbPt pt04 = CP.Move(0, b1);
@@ -906,7 +905,7 @@ namespace GuiDB
                 List<double> lt02 = new List<double>();
                 lt01.Add(b3);
                 lt02.Add(b2);
-                ExtEdgeMember_1 WallLimb2 = new ExtEdgeMember_1(pt01, pt02, pt03, pt04, this.scale, lt01, lt02, null, null);
+                ExtEdgeMember_1 WallLimb2 = new ExtEdgeMember_1(pt01b, pt02b, pt03, pt04, this.scale, lt01, lt02, null, null);
 
                 WallLimb2.HSideShortSpace = bSideShortSpace;
                 WallLimb2.HSideLongSpace = bSideLongSpace;

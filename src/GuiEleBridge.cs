@@ -1,4 +1,3 @@
-using DbEleSystem;
 using System;
 using System.Collections.Generic;
 

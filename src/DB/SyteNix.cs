@@ -1,8 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxreNix;
-using QuavomexMath;
+using GuiDB;
+using CyvaZa;
+using IxreNix = GuiDB;
+using QuavomexView = GuiDB.GuiView;
+using QuavomexPlate = GuiDB.GuiPlate;
+using QuavomexBeam = GuiDB.GuiBeam;
+using QuavomexWall = GuiDB.GuiWall;
 using System.Windows;
 
 namespace SyteNix
@@ -30,7 +35,7 @@ namespace SyteNix
                         }
                     }
                 }
-                List<QuavomexPlate> plates = new List<IxreNix.QuavomexPlate>();
+                List<QuavomexPlate> plates = new List<QuavomexPlate>();
                 foreach (QuavomexPlate plate in view.GFloor.GPlates)
                 {
                     if (!plate.ifBeDel && !plate.IfHole && plate.PlateType.B != 0)
@@ -43,7 +48,7 @@ namespace SyteNix
                 {
                     allVertLines.Add(new DbLine(ptsIn[i], ptsIn[i + 1], 9));
                 }
-                List<QuavomexPlate> plates1 = new List<IxreNix.QuavomexPlate>();
+                List<QuavomexPlate> plates1 = new List<QuavomexPlate>();
                 List<DbPt> totalPts = new List<IxreNix.DbPt>();
                 List<List<DbPt>> allOnLinePts = new List<List<DbPt>>();
                 List<DbLine> remainLines = new List<DbLine>();

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using ACadOperationPub;
-using GuiDrawing;
 using SyteNix;
 using ShxReader;
 

@@ -1,7 +1,3 @@
-using EbSdk.Core;
-using EbSdk.Extensions;
-using EbSdk.RenderingEngine;
-using EbSdk.UIDoc;
 using System;
 
 namespace GuiDB

@@ -1,12 +1,7 @@
-using GuiDbFdInterface;
 using SyteNix;
-using GuiTables;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AppTools;
-using GuiOther;
-using Dbms;
 using CyvaZa;
 
 namespace GuiDB

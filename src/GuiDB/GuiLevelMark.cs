@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Windows;
-using ACadOperationPub;
-using GuiDrawing;
 using SyteNix;
 using ShxReader;
 

@@ -5,9 +5,6 @@ using System.Linq;
 
 using GuiDB;
 using System.IO;
-using SharpDX.Direct3D9;
-using PanCAD3D;
-using _3DTools;
 using System.Windows;
 
 namespace GuiDB

@@ -4,7 +4,7 @@ using System.Linq;
 using System.IO;
 using CyvaZa;
 
-namespace IxreNix
+namespace GuiDB
 {
     /// <summary>
     /// 梁端支座钢筋指示图

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-namespace IxreNix
+namespace GuiDB
 {
     /// <summary>
     /// 计算书中计算跨对象

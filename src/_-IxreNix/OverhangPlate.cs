@@ -2,7 +2,7 @@ using CyvaZa;
 using System;
 using System.Collections.Generic;
 
-namespace IxreNix
+namespace GuiDB
 {
     /// <summary>
     /// 挑板梁大样图

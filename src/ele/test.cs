@@ -1,4 +1,3 @@
-using DbEleSystem;
 using CyvaZa;
 using System;
 using System.Collections.ObjectModel;

@@ -5,10 +5,8 @@ using System.Collections.Generic;
 
 namespace GuiDB
 {
-    [Serializable]
-    public class GuiFloor
+    public partial class GuiFloor
     {
-        public string UniqueId;
 
 		public void PlateLineCut(List<GuiPlate> CutPlates)
         {
@@ -317,8 +315,5 @@ namespace GuiDB
             return null;
         }
 
-        public List<GuiBeam> GBeams;
-        public List<GuiColumn> GColumns;
-        public List<GuiWall> GWalls;        
     }
 }

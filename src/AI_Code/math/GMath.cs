@@ -1,4 +1,4 @@
-using IxreNix;
+using GuiDB;
 using System;
 using System.Collections.Generic;
 

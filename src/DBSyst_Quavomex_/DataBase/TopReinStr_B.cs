@@ -1,13 +1,15 @@
-using IxreNix.SyteNix;
-using IxreNix.QuavomexMath;
-using IxreNix.MyClass;
+using SyteNix;
+using CyvaZa;
+using GuiDB.MyClass;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.IO;
+using QuavomexBeam = GuiDB.GuiBeam;
+using QuavomexTrans = GuiDB.GuiTrans;
 
-namespace IxreNix
+namespace GuiDB
 {
     /// <summary>
     /// 梁负筋/通长筋配筋标注

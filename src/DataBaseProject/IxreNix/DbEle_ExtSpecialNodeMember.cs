@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
-namespace IxreNix
+namespace GuiDB
 {
     /// <summary>
     /// Z形边缘构件

@@ -1,5 +1,3 @@
-using ClassLibrary;
-using GuiDrawing;
 using SyteNix;
 using CyvaZa;
 using System;

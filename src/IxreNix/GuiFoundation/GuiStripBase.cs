@@ -1,14 +1,12 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using DbVar;
 using System.Windows.Forms;
 using System.ComponentModel;
-using GuiOpenGl;
 using SyteNix;
 using CyvaZa;
 
-namespace IxreNix
+namespace GuiDB
 {
     //条形独基类
     [Serializable]

@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using CyvaZa;
-using IxreNix;
-using ModDataBase;
+using GuiDB;
 using System.Linq;
 
-namespace IxreNix
+namespace GuiDB
 {
     [Serializable]
     public class Mtext : DbElement

@@ -1,10 +1,9 @@
 using System;
 using System.IO;
 using CyvaZa;
-using IxreNix;
-using ModDataBase;
+using GuiDB;
 
-namespace IxreNix
+namespace GuiDB
 {
     /// <summary>
     /// 板加强筋

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Security.Policy;
-using ProjectPub_EB;
 //加到db中
 namespace GuiDB
 {

@@ -1,8 +1,5 @@
 using EBCore;
 
-using GuiAlgrithm;
-using GuiControl;
-using GuiDB.NatureGraph;
 using CyvaZa;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using GuiDB.NatureGraph;
 using CyvaZa;
 using System;
 using System.IO;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 
-namespace IxreNix
+namespace GuiDB
 {
     [Serializable]
     public class GuiColumnType : DbElementType

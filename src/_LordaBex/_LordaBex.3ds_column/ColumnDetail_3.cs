@@ -1,10 +1,8 @@
-using EbScriptV1;
 using System;
 using System.Drawing.Design;
 using System.IO;
 using System.Collections.Generic;
 using System.ComponentModel;
-using ProjectPub_EB_3ds;
 using CyvaZa;
 using SyteNix;
 

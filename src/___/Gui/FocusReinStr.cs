@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GuiDraw;
 using GuiDB;
-using EditorPub;
 using System.IO;
 using System.Linq;
 using SyteNix;
@@ -958,20 +956,20 @@ namespace GuiDB
                         foreach (var releBeam in releBeams)
                         {
                             var elt = releBeam.ReleEle as GuiBeam;
-                            DbPt footPt = null;
+                            DbPt footPt1 = null;
                             if (!elt.cutLine.ifArc)
                             {
-                                footPt = CyvaZa.GMath.FootPt(elt.axisLine, ConPts[0]);
-                                if (footPt == null || !CyvaZa.GMath.IfOn(elt.axisLine, footPt, 0.01))
-                                    footPt = null;
+                                footPt1 = CyvaZa.GMath.FootPt(elt.axisLine, ConPts[0]);
+                                if (footPt1 == null || !CyvaZa.GMath.IfOn(elt.axisLine, footPt1, 0.01))
+                                    footPt1 = null;
                             }
                             else
                             {
-                                footPt = CyvaZa.GMath.ArcFootPt(elt.axisLine, ConPts[0]);
-                                if (footPt == null || !CyvaZa.GMath.IfOnArc(elt.axisLine, footPt, 0.01))
-                                    footPt = null;
+                                footPt1 = CyvaZa.GMath.ArcFootPt(elt.axisLine, ConPts[0]);
+                                if (footPt1 == null || !CyvaZa.GMath.IfOnArc(elt.axisLine, footPt1, 0.01))
+                                    footPt1 = null;
                             }
-                            if (footPt != null)
+                            if (footPt1 != null)
                             {
                                 double ang = 0;
                                 if (!elt.axisLine.ifArc)
@@ -980,7 +978,7 @@ namespace GuiDB
                                 }
                                 else
                                 {
-                                    DbLine subLine = CyvaZa.GMath.GetArcLine(elt.axisLine, footPt);
+                                    DbLine subLine = CyvaZa.GMath.GetArcLine(elt.axisLine, footPt1);
                                     if (subLine != null)
                                         ang = CyvaZa.GMath.LineAng(subLine.ptSt, subLine.ptEnd) * 180 / Math.PI;
                                 }
@@ -988,7 +986,7 @@ namespace GuiDB
                                     ang = -ang;
                                 else { ang = 180 - ang; }
                                 this.Ang = ang;
-                                dou0 = CyvaZa.GMath.Distance(ConPts[0], footPt);//引线长
+                                dou0 = CyvaZa.GMath.Distance(ConPts[0], footPt1);//引线长
                                 //判断方向
                                 double dis0 = 0;
                                 double dis1 = 0;

@@ -5,7 +5,6 @@ using System.Xml.Linq;
 
 using CyvaZa;
 using SyteNix;
-using GuiShx;
 
 namespace GuiDB
 {

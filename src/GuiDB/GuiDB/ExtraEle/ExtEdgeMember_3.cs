@@ -2,12 +2,8 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 
-using GuiMathLibary;
 using GuiDB;
 using SyteNix;
-using GuiComponent;
-using GuiDataABase;
-using System.Windows.Documents;
 using System.ComponentModel;
 using SharpDX;
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using GuiDB;
-using GuiDB.General;
 using CyvaZa;
 
 namespace GuiDB

@@ -1,9 +1,9 @@
-using QuavomexMath;
+using CyvaZa;
 using System;
 using System.IO;
 using System.Linq;
 
-namespace IxreNix
+namespace GuiDB
 {
 	[Serializable]
 	public class test4 : DbElement

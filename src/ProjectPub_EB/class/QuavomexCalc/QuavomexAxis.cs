@@ -1,14 +1,14 @@
-using QuavomexMath;
+using CyvaZa;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
 
-namespace IxreNix
+namespace GuiDB
 {
     [Serializable]
-    public class QuavomexAxis : DbElement
+    public class GuiAxis : DbElement
     {
         //轴线编号
         private string axisNum = "xxxx";
@@ -144,13 +144,13 @@ namespace IxreNix
         //轴线弯折处至圆心的长度（总长度的一半）
         private float offsetDis = 800;
 
-        public QuavomexAxis()
+        public GuiAxis()
         {
             UniqueId = Guid.NewGuid().ToString();
         }
         //初始化构造
         //直线轴线构造,设定轴线起始点坐标/是否存在起始端和终止端轴线号
-        public QuavomexAxis(DbPt pt1, DbPt pt2, DbPt pt3, DbPt pt4, string aNum, bool ifStShow = true, bool ifEndShow = true, bool ifStBend = false, bool ifEndBend = false, int Dia = 800)
+        public GuiAxis(DbPt pt1, DbPt pt2, DbPt pt3, DbPt pt4, string aNum, bool ifStShow = true, bool ifEndShow = true, bool ifStBend = false, bool ifEndBend = false, int Dia = 800)
         {
             UniqueId = Guid.NewGuid().ToString();
             ConPts.Add(new DbPt(pt1.X, pt1.Y));
@@ -177,7 +177,7 @@ namespace IxreNix
         }
 
         //弧形轴线构造,设定轴线起始点坐标
-        public QuavomexAxis(DbPt pt1, DbPt pt2, DbPt pt3, DbPt pt4, DbPt pt5, string aNum, bool ifStShow = true, bool ifEndShow = true, bool ifStBend = false, bool ifEndBend = false, int Dia = 800)
+        public GuiAxis(DbPt pt1, DbPt pt2, DbPt pt3, DbPt pt4, DbPt pt5, string aNum, bool ifStShow = true, bool ifEndShow = true, bool ifStBend = false, bool ifEndBend = false, int Dia = 800)
         {
             UniqueId = Guid.NewGuid().ToString();
             ifArc = true;
@@ -636,7 +636,7 @@ namespace IxreNix
                 DbPt pt2 = ConPts[1].Status == 1 ? ConPts[1].Move(X, Y) : ConPts[1];
                 DbPt pt3 = ConPts[2].Status == 1 ? ConPts[2].Move(X, Y) : ConPts[2];
                 DbPt pt4 = ConPts[3].Status == 1 ? ConPts[3].Move(X, Y) : ConPts[3];
-                QuavomexAxis ele = new QuavomexAxis(pt1, pt2, pt3, pt4, axisNum, stShow, endShow, stBend, endBend, axisDia);
+                GuiAxis ele = new GuiAxis(pt1, pt2, pt3, pt4, axisNum, stShow, endShow, stBend, endBend, axisDia);
                 ele.Activate();//图元根据关联参数初始化
                 return ele;
             }
@@ -648,7 +648,7 @@ namespace IxreNix
                 DbPt pt3 = ConPts[2].Status == 1 ? ConPts[2].Move(X, Y) : ConPts[2];
                 DbPt pt4 = ConPts[3].Status == 1 ? ConPts[3].Move(X, Y) : ConPts[3];
                 DbPt pt5 = ConPts[4].Status == 1 ? ConPts[4].Move(X, Y) : ConPts[4];
-                QuavomexAxis ele = new QuavomexAxis(pt1, pt2, pt3, pt4, pt5, axisNum, stShow, endShow, stBend, endBend, axisDia);
+                GuiAxis ele = new GuiAxis(pt1, pt2, pt3, pt4, pt5, axisNum, stShow, endShow, stBend, endBend, axisDia);
                 ele.Activate();//图元根据关联参数初始化
                 return ele;
             }
@@ -663,7 +663,7 @@ namespace IxreNix
                 DbPt ptB1 = ConPts[1].Rotate(pt, ang);
                 DbPt ptC1 = ConPts[2].Rotate(pt, ang);
                 DbPt ptD1 = ConPts[3].Rotate(pt, ang);
-                QuavomexAxis ele = new QuavomexAxis(ptA1, ptB1, ptC1, ptD1, axisNum, stShow, endShow, stBend, endBend, axisDia);
+                GuiAxis ele = new GuiAxis(ptA1, ptB1, ptC1, ptD1, axisNum, stShow, endShow, stBend, endBend, axisDia);
                 ele.Activate();//图元根据关联参数初始化
 
                 return ele;
@@ -675,7 +675,7 @@ namespace IxreNix
                 DbPt ptC1 = ConPts[2].Rotate(pt, ang);
                 DbPt ptD1 = ConPts[3].Rotate(pt, ang);
                 DbPt ptE1 = ConPts[4].Rotate(pt, ang);
-                QuavomexAxis ele = new QuavomexAxis(ptA1, ptB1, ptC1, ptD1, ptE1, axisNum, stShow, endShow, stBend, endBend, axisDia);
+                GuiAxis ele = new GuiAxis(ptA1, ptB1, ptC1, ptD1, ptE1, axisNum, stShow, endShow, stBend, endBend, axisDia);
                 ele.Activate();//图元根据关联参数初始化
 
                 return ele;
@@ -691,7 +691,7 @@ namespace IxreNix
                 DbPt ptB1 = ConPts[1].Mirror(line);
                 DbPt ptC1 = ConPts[2].Mirror(line);
                 DbPt ptD1 = ConPts[3].Mirror(line);
-                QuavomexAxis ele = new QuavomexAxis(ptA1, ptB1, ptC1, ptD1, axisNum, stShow, endShow, stBend, endBend, axisDia);
+                GuiAxis ele = new GuiAxis(ptA1, ptB1, ptC1, ptD1, axisNum, stShow, endShow, stBend, endBend, axisDia);
                 ele.Activate();//图元根据关联参数初始化
 
                 return ele;
@@ -703,7 +703,7 @@ namespace IxreNix
                 DbPt ptC1 = ConPts[2].Mirror(line);
                 DbPt ptD1 = ConPts[3].Mirror(line);
                 DbPt ptE1 = ConPts[4].Mirror(line);
-                QuavomexAxis ele = new QuavomexAxis(ptA1, ptB1, ptC1, ptD1, ptE1, axisNum, stShow, endShow, stBend, endBend, axisDia);
+                GuiAxis ele = new GuiAxis(ptA1, ptB1, ptC1, ptD1, ptE1, axisNum, stShow, endShow, stBend, endBend, axisDia);
                 ele.Activate();//图元根据关联参数初始化
 
                 return ele;

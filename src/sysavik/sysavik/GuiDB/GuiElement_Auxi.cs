@@ -1,4 +1,3 @@
-using EbDbCore;
 using SyteNix;
 using CyvaZa;
 using System;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
-using EbDbCore;
 using SyteNix;
 using CyvaZa;
 

@@ -1,10 +1,6 @@
-using EB3DCore;
-using EB3DCore.Render;
 using EBCore;
 using SyteNix;
 using CyvaZa;
-using ProjectPub_EB;
-using ProjectPub_EB.Conn;
 using ShxReader;
 using System;
 using System.Collections.Generic;

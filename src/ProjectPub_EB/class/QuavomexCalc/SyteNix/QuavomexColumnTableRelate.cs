@@ -1,7 +1,7 @@
-using IxreNix;
+using GuiDB;
 using System;
 
-namespace IxreNix
+namespace GuiDB
 {
 	[Serializable]
 	public class ColumnTableRelatedDetail : ColumnTable

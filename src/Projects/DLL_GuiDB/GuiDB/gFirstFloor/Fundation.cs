@@ -12,13 +12,8 @@ using GuiDB;
 using ShxReader;
 using EBCore;
 using SharpDX.Mathematics;
-using System.Management;
 using System.Runtime.InteropServices;
-using EB3DCore;
 using TencentCos;
-using GeomDataExMatch;
-using ProjectManagementFunc;
-using System.Timers;
 namespace SyteNix
 {
     public static partial class GFunc

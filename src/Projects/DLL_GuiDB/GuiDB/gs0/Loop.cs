@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ShxReader;
-using SCalcul;
 using SharpDX;
-using KDTreeDLL;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 namespace GuiDB

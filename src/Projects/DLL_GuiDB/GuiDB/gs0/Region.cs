@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using ShxReader;
 using CyvaZa;
-using GuiGeometric;
 namespace GuiDB
 {
     /// <summary>

@@ -1,5 +1,4 @@
-using EB;
-using GuiDB.SyteNix;
+using SyteNix;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -3,15 +3,9 @@ using System.IO;
 using System.Collections.Generic;
 using System.ComponentModel;
 
-using GG = GuiGraphic.GGraphic;
-using GK = GuiGraphic.GKernel.GEleKernel;
-using GM = GuiMath.GMath;
-using GC = GuiCal.GCalclulate;
+using GM = CyvaZa.GMath;
 using GF = SyteNix.GFunc;
-using GR = GuiRebar.GRebar;
-using GMsg = GuiMessage.GMessage;
-using GTable;
-using GuiData;
+using GTable = GuiDB;
 
 namespace GuiDB
 {

@@ -1,5 +1,4 @@
 using SyteNix;
-using GuiGraphUi;
 using CyvaZa;
 using System;
 using System.Collections.Generic;
@@ -8,7 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 
-namespace IxreNix
+namespace GuiDB
 {
     /// <summary>
     /// 柱详图1
