@@ -147,7 +147,7 @@ namespace GuiDB
             graphics.DrawLine(GPens[penIndex][pIndex],
                 (float)(Line_L.ptMid.X + X), (float)(-(Line_L.ptMid.Y + Y)), (float)(Line_R.ptMid.X + X), (float)(-(Line_R.ptMid.Y + Y)));
         }
-        public void DrawLine(Graphics graphics, bool bl)
+        public void DrawLine(Graphics graphics, bool ifWhite)
         {
             graphics.DrawLine(GPens[penIndex].Last(),
                 (float)Line_L.ptMid.X, (float)(-Line_L.ptMid.Y), (float)Line_R.ptMid.X, (float)(-Line_R.ptMid.Y));

@@ -37,7 +37,7 @@ namespace GuiDB
 
         public DbText() { }
 
-        public DbText(DbPt pt, double ang, int typeIndex, string str, int horAli, int verAli,bool isEnabled = true, int tag = 0, bool ifShx = false)
+        public DbText(DbPt pt, double ang, int typeIndex, string str, int horAli = 0, int verAli = 2, bool isEnabled = true, int xlayer = 0, bool ifShx = false)
         {
             this.Pt = pt;
             this.Ang = ang;
@@ -46,7 +46,7 @@ namespace GuiDB
             this.HorAlign = horAli;
             this.VerAlign = verAli;
             this.IsEnabled = isEnabled;
-            this.Tag = tag;
+            this.Tag = xlayer;
             this.IfShx = ifShx;
         }
 

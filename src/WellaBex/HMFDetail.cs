@@ -54,7 +54,7 @@ namespace GuiDB
         }
 
         //纵筋等级
-        private SteelGrade stlGrade = SteelGrade.HRB400;
+        private SteelGrade stlGrade = SteelGrade.Num2;
 
         [Category("几何数据")]
         [DisplayName("纵筋等级:")]
@@ -67,7 +67,7 @@ namespace GuiDB
             set { stlGrade = value;Activate(); }
         }
 
-        private SteelGrade stiGrade = SteelGrade.HRB400;
+        private SteelGrade stiGrade = SteelGrade.Num2;
 
         [Category("几何数据")]
         [DisplayName("箍筋等级:")]
@@ -131,7 +131,7 @@ namespace GuiDB
         }
 
         //柱大样类型
-        private ColDetailType deType = ColDetailType.柱大样;
+        private ColDetailType deType = ColDetailType.Num0;
 
         [Category("几何数据")]
         [DisplayName("柱大样类型:")]
@@ -1390,7 +1390,7 @@ namespace GuiDB
         }
         public override void EleMove_s(double X, double Y)
         {
-            DbPt tempPt = ConPts[0].Status == (int)ElementStatus.Sel ? ConPts[0].Move(X, Y) : ConPts[0];
+            DbPt tempPt = ConPts[0].Status == (int)DbPt.EStatus.Selected ? ConPts[0].Move(X, Y) : ConPts[0];
                 
             ConPts[0] = tempPt;
             UpdateVertextList(tempPt);
@@ -1399,7 +1399,7 @@ namespace GuiDB
         }
         public override DbElement BackDbEle_s(double X, double Y)
         {
-            DbPt tempPt = ConPts[0].Status == (int)ElementStatus.Sel ? ConPts[0].Move(X, Y) : ConPts[0];
+            DbPt tempPt = ConPts[0].Status == (int)DbPt.EStatus.Selected ? ConPts[0].Move(X, Y) : ConPts[0];
             PolyColumnDetail newEle = this.EleCopy(true) as PolyColumnDetail;
             newEle.ifBack = true;
 
@@ -1422,7 +1422,7 @@ namespace GuiDB
         }
         public override DbElement BackDbEle_m(DbLine line)
         {
-            DbPt tempPt = ConPts[0].Status == (int)ElementStatus.Sel ? ConPts[0].Mirror(line) : ConPts[0];
+            DbPt tempPt = ConPts[0].Status == (int)DbPt.EStatus.Selected ? ConPts[0].Mirror(line) : ConPts[0];
 
             DbElement newEle = EleCopy(true);
             newEle.ConPts[0] = tempPt;

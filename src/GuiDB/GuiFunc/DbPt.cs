@@ -7,6 +7,14 @@ using CyvaZa;
 namespace GuiDB
 {
     /// <summary>
+    /// 对象捕捉标志
+    /// </summary>
+    public static class ObjSnapFlag
+    {
+        public const int Endpoint = 1;
+    }
+
+    /// <summary>
     /// 根对象
     /// </summary>
     [Serializable]
@@ -33,6 +41,10 @@ namespace GuiDB
         /// 状态
         /// </summary>
         public int Status = 0;
+        /// <summary>
+        /// 夹点状态：Status 的取值，拾取夹点后为 Selected
+        /// </summary>
+        public enum EStatus { Free = 0, Selected = 1 }
         public DbPt()
         {
         }

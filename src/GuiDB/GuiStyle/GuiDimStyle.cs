@@ -105,4 +105,41 @@ namespace GuiDB
             }
         }
     }
+
+    /// <summary>
+    /// 尺寸样式
+    /// </summary>
+    public class GuiDimStyle
+    {
+        public int Index = 0;
+        public string Name = "";
+        public bool ifUse = true;
+
+        public GuiDimStyle()
+        {
+        }
+        public GuiDimStyle(string name)
+        {
+            Name = name;
+        }
+
+        public void DataSave(BinaryWriter binaryWriter)
+        {
+            binaryWriter.Write(0);
+            binaryWriter.Write(Index);
+            binaryWriter.Write(Name);
+            binaryWriter.Write(ifUse);
+        }
+
+        public void DataLoad(BinaryReader binaryReader)
+        {
+            int ver = binaryReader.ReadInt32();
+            if (ver == 0)
+            {
+                Index = binaryReader.ReadInt32();
+                Name = binaryReader.ReadString();
+                ifUse = binaryReader.ReadBoolean();
+            }
+        }
+    }
 }

@@ -107,4 +107,79 @@ namespace GuiDB
             }
         }
     }
+
+    /// <summary>
+    /// 线型：颜色、线宽、虚线样式；pen 为同一线型按线长取用的 3 支画笔（见 GFunc.GetPIndex）
+    /// </summary>
+    public class GuiLineStyle
+    {
+        public int Index = 0;
+        public string Name = "";
+        public bool ifUse = true;
+        public Color color = Color.Black;
+        public float width = 1;
+        public float[] dash = null;
+        public List<Pen> pen = new List<Pen>();
+
+        public GuiLineStyle()
+        {
+        }
+        public GuiLineStyle(string name, Color col, float wid, float[] dashPattern = null)
+        {
+            Name = name;
+            color = col;
+            width = wid;
+            dash = dashPattern;
+            SetPen();
+        }
+
+        /// <summary>
+        /// 生成画笔：虚线段长依次为 1、2、4 倍
+        /// </summary>
+        public void SetPen()
+        {
+            pen = new List<Pen>();
+            for (int i = 0; i < 3; i++)
+            {
+                Pen p = new Pen(color, width);
+                if (dash != null && dash.Length > 1)
+                {
+                    p.DashPattern = dash.Select(d => d * (1 << i)).ToArray();
+                }
+                pen.Add(p);
+            }
+        }
+
+        public void DataSave(BinaryWriter binaryWriter)
+        {
+            binaryWriter.Write(0);
+            binaryWriter.Write(Index);
+            binaryWriter.Write(Name);
+            binaryWriter.Write(ifUse);
+            binaryWriter.Write(color.ToArgb());
+            binaryWriter.Write(width);
+            binaryWriter.Write(dash == null ? 0 : dash.Length);
+            if (dash != null)
+            {
+                foreach (float d in dash) binaryWriter.Write(d);
+            }
+        }
+
+        public void DataLoad(BinaryReader binaryReader)
+        {
+            int ver = binaryReader.ReadInt32();
+            if (ver == 0)
+            {
+                Index = binaryReader.ReadInt32();
+                Name = binaryReader.ReadString();
+                ifUse = binaryReader.ReadBoolean();
+                color = Color.FromArgb(binaryReader.ReadInt32());
+                width = binaryReader.ReadSingle();
+                int n = binaryReader.ReadInt32();
+                dash = n == 0 ? null : new float[n];
+                for (int i = 0; i < n; i++) dash[i] = binaryReader.ReadSingle();
+                SetPen();
+            }
+        }
+    }
 }

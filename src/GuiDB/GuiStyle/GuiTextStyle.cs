@@ -116,4 +116,52 @@ namespace GuiDB
             }
         }
     }
+
+    /// <summary>
+    /// 文字样式：字体；groupIndex 为所属的字体组（DbElement.GFonts 的组）
+    /// </summary>
+    public class GuiTextStyle
+    {
+        public int Index = 0;
+        public int groupIndex = 0;
+        public string Name = "";
+        public bool ifUse = true;
+        public Font font = SystemFonts.DefaultFont;
+
+        public GuiTextStyle()
+        {
+        }
+        public GuiTextStyle(string name, Font f)
+        {
+            Name = name;
+            font = f;
+        }
+
+        public void DataSave(BinaryWriter binaryWriter)
+        {
+            binaryWriter.Write(0);
+            binaryWriter.Write(Index);
+            binaryWriter.Write(groupIndex);
+            binaryWriter.Write(Name);
+            binaryWriter.Write(ifUse);
+            binaryWriter.Write(font.FontFamily.Name);
+            binaryWriter.Write(font.Size);
+            binaryWriter.Write((int)font.Style);
+        }
+
+        public void DataLoad(BinaryReader binaryReader)
+        {
+            int ver = binaryReader.ReadInt32();
+            if (ver == 0)
+            {
+                Index = binaryReader.ReadInt32();
+                groupIndex = binaryReader.ReadInt32();
+                Name = binaryReader.ReadString();
+                ifUse = binaryReader.ReadBoolean();
+                string family = binaryReader.ReadString();
+                float size = binaryReader.ReadSingle();
+                font = new Font(family, size, (FontStyle)binaryReader.ReadInt32());
+            }
+        }
+    }
 }

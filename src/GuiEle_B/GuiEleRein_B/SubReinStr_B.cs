@@ -265,7 +265,7 @@ namespace GuiDB
         /// </summary>
         public override DbElement BackDbEle_s(double X, double Y)
         {
-            DbPt pt0 = ConPts[0].Status == DbPt.SnapStatus.FreeSt ? ConPts[0].Move(X, Y) : ConPts[0];
+            DbPt pt0 = ConPts[0].Status == (int)DbPt.EStatus.Selected ? ConPts[0].Move(X, Y) : ConPts[0];
             List<string> strs = new List<string>();
             foreach (var it in Texts)
             {

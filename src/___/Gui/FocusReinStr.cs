@@ -1025,7 +1025,7 @@ namespace GuiDB
         }
         public override DbElement BackDbEle_s(double X, double Y)
         {
-            DbPt pt0 = (ConPts[0].Status == MyDbPtStatus.Free) ? ConPts[0].Move(X, Y) : ConPts[0];//有绑定坐标是单梁元素复制的，不应该平移
+            DbPt pt0 = (ConPts[0].Status == (int)DbPt.EStatus.Selected) ? ConPts[0].Move(X, Y) : ConPts[0];//有绑定坐标是单梁元素复制的，不应该平移
             List<string> vs = new List<string>();
             foreach(var tt in Texts)
             {

@@ -43,8 +43,8 @@ namespace GuiDB
             }
             Pts[0] = rec.Line_D.ptSt;
             Pts[1] = rec.Line_R.ptSt;
-            Pts[2] = rec.Line_U.ptSt;
-            Pts[3] = rec.Line_L.ptSt;
+            Pts[2] = rec.Line_R.ptEnd;
+            Pts[3] = rec.Line_L.ptEnd;
             LengthX = rec.Line_U.GetLong();
             LengthY = rec.Line_L.GetLong();
         }
