@@ -4,7 +4,7 @@ using System;
 namespace GuiDB
 {
 	[Serializable]
-	public class ColumnTableRelatedDetail : ColumnTable
+	public partial class ColumnTableRelatedDetail : ColumnTable
 	{
 		private bool ifNew = true;
 		public PolyColumnDetail detail = null;
