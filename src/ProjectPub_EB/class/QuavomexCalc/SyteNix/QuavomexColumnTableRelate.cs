@@ -4,13 +4,15 @@ using System;
 namespace GuiDB
 {
 	[Serializable]
-	public partial class ColumnTableRelatedDetail : ColumnTable
+	public class ColumnTableRelatedDetail : ColumnTable
 	{
 		private bool ifNew = true;
 		public PolyColumnDetail detail = null;
 
 		public event EventHandler ToUpdateDetailRelated;
 
+		//供视图按类型名创建后读取数据
+		public ColumnTableRelatedDetail() { }
 		public ColumnTableRelatedDetail(DbPt pt, int B0 = 7000, int H0 = 8000, double ScaleNum = 1) : base(pt, B0, H0, ScaleNum) {
 			
 		}
