@@ -43,9 +43,11 @@ namespace GuiDB
             int ver = binaryReader.ReadInt32();
             if (ver == 0)
             {
+                binaryReader.ReadInt32();      //PubSave 的版本
                 this.UniqueId = binaryReader.ReadString();
                 this.IfShow = binaryReader.ReadBoolean();
                 this.IfBeSel = binaryReader.ReadBoolean();
+                this.IfBeLock = binaryReader.ReadBoolean();
                 this.Ang = binaryReader.ReadDouble();
                 this.ViewSc = binaryReader.ReadInt32();
                 this.EleArea = new DbEleArea(binaryReader);

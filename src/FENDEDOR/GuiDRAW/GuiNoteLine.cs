@@ -65,10 +65,13 @@ namespace GuiDB
 
             List<DbLine> tempLines = new List<DbLine>();
             tempLines.AddRange(Lines);
+            if (Texts.Count > 0)
+            {
             tempLines.Add(Texts[0].TextRec.Line_D);
             tempLines.Add(Texts[0].TextRec.Line_L);
             tempLines.Add(Texts[0].TextRec.Line_U);
             tempLines.Add(Texts[0].TextRec.Line_R);
+            }
             EleArea = new DbEleArea(tempLines);
         }
         public override DbElement BackDbEle_s(double X, double Y)

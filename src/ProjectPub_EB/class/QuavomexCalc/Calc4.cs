@@ -43,9 +43,11 @@ namespace GuiDB
 
 			if (nVersion == 0)
 			{
+				binaryReader.ReadInt32();      //PubSave 的版本
 				UniqueId = binaryReader.ReadString();
 				IfShow = binaryReader.ReadBoolean();
 				IfBeSel = binaryReader.ReadBoolean();
+				IfBeLock = binaryReader.ReadBoolean();
 
 				Ang = binaryReader.ReadDouble();
 				ViewSc = binaryReader.ReadInt32();
