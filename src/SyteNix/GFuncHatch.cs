@@ -9,13 +9,11 @@ namespace SyteNix
     public static partial class GFunc
     {
         /// <summary>
-        /// 按线长取线型的比例序号，即 GPens[penIndex] 中的第几支画笔（GuiLineStyle 每种线型建 3 支，虚线段长依次加倍）
+        /// 按线长取线型的比例序号，即 GPens[penIndex] 中的第几支画笔：短线用 0，长线用虚线段更长的 1（每种线型至少 2 支，见 GuiLineStyle）
         /// </summary>
         public static int GetPIndex(double length)
         {
-            if (length < 1000) return 0;
-            if (length < 5000) return 1;
-            return 2;
+            return length < 2000 ? 0 : 1;
         }
 
         /// <summary>

@@ -109,7 +109,7 @@ namespace GuiDB
     }
 
     /// <summary>
-    /// 线型：颜色、线宽、虚线样式；pen 为同一线型按线长取用的 3 支画笔（见 GFunc.GetPIndex）
+    /// 线型：颜色、线宽、虚线样式；pen 为同一线型按线长取用的 2 支画笔（见 GFunc.GetPIndex）
     /// </summary>
     public class GuiLineStyle
     {
@@ -134,17 +134,17 @@ namespace GuiDB
         }
 
         /// <summary>
-        /// 生成画笔：虚线段长依次为 1、2、4 倍
+        /// 生成画笔：短线用原虚线样式，长线的虚线段长为 4 倍
         /// </summary>
         public void SetPen()
         {
             pen = new List<Pen>();
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 2; i++)
             {
                 Pen p = new Pen(color, width);
                 if (dash != null && dash.Length > 1)
                 {
-                    p.DashPattern = dash.Select(d => d * (1 << i)).ToArray();
+                    p.DashPattern = dash.Select(d => d * (i == 0 ? 1 : 4)).ToArray();
                 }
                 pen.Add(p);
             }

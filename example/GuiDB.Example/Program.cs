@@ -1,0 +1,13 @@
+using System;
+
+namespace GuiDB.Example
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Console.WriteLine("todo");
+            return 0;
+        }
+    }
+}
