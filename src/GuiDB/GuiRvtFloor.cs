@@ -11,7 +11,6 @@ namespace GuiDB
     public class GuiRvtFloor
     {
         public string UniqueId = "xxxx";
-        public string Name = "xxxx";
         public List<DbElement> GElements = new List<DbElement>();
         /// <summary>
         /// 当前可视的图元（不保存）
@@ -22,7 +21,6 @@ namespace GuiDB
         {
             binaryWriter.Write(0);
             binaryWriter.Write(UniqueId);
-            binaryWriter.Write(Name);
             GuiDwgLink.SaveElements(binaryWriter, GElements);
         }
 
@@ -32,7 +30,6 @@ namespace GuiDB
             if (ver == 0)
             {
                 UniqueId = binaryReader.ReadString();
-                Name = binaryReader.ReadString();
                 GuiDwgLink.LoadElements(binaryReader, GElements);
             }
         }

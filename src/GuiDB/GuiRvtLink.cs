@@ -11,7 +11,6 @@ namespace GuiDB
     public class GuiRvtLink
     {
         public string UniqueId = "xxxx";
-        public string Name = "xxxx";
         public List<GuiRvtFloor> GRvtFloors = new List<GuiRvtFloor>();
 
         public GuiRvtLink()
@@ -23,7 +22,6 @@ namespace GuiDB
         {
             binaryWriter.Write(0);
             binaryWriter.Write(UniqueId);
-            binaryWriter.Write(Name);
             binaryWriter.Write(GRvtFloors.Count);
             foreach (GuiRvtFloor floor in GRvtFloors)
             {
@@ -37,7 +35,6 @@ namespace GuiDB
             if (ver == 0)
             {
                 UniqueId = binaryReader.ReadString();
-                Name = binaryReader.ReadString();
                 int num = binaryReader.ReadInt32();
                 for (int i = 0; i < num; i++)
                 {
