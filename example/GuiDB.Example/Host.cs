@@ -21,6 +21,30 @@ namespace GuiDB.Example
         /// </summary>
         public static List<Font>[] Fonts;
 
+        static System.Reflection.Assembly wpfStandIn;
+
+        /// <summary>
+        /// Mono has no WPF: DbElement.Draw_ext takes PresentationCore's WriteableBitmap, so any reflection over DbElement's
+        /// methods fails there (the BinaryFormatter copy in DbElement.EleCopy that undo records use, the dynamic DataLoad
+        /// calls of GuiView.DataLoad). Mono gets an empty stand-in type; .NET loads the real assembly and never asks.
+        /// </summary>
+        static Host()
+        {
+            System.AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+            {
+                if (!e.Name.StartsWith("PresentationCore,")) return null;
+                if (wpfStandIn == null)
+                {
+                    var asm = System.AppDomain.CurrentDomain.DefineDynamicAssembly(new System.Reflection.AssemblyName("PresentationCore"),
+                        System.Reflection.Emit.AssemblyBuilderAccess.Run);
+                    asm.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.Imaging.WriteableBitmap",
+                        System.Reflection.TypeAttributes.Public).CreateType();
+                    wpfStandIn = asm;
+                }
+                return wpfStandIn;
+            };
+        }
+
         public static EBDB Start(GuiProject project)
         {
             EBDB db = new EBDB();

@@ -60,7 +60,7 @@ namespace SyteNix
 
         /// <summary>
         /// 墙剪切梁、墙的端部：轴线端点落在某墙体内（到墙轴线的垂足在轴线上且距离不大于墙厚一半）时，
-        /// 两条边线的该端剪到该墙近侧的墙线（被本构件轴线穿过的一侧），返回true。
+        /// 两条边线的该端剪到该墙近侧的墙线（被本构件轴线穿过的一侧；只剪短，已被柱剪得更短的不延长），返回true。
         /// isBeam为false（墙剪墙）时只处理丁字相交：垂足离该墙两端都要大于本构件的半宽，端对端的相接由调用方处理
         /// </summary>
         public static bool EleLineCut(List<GuiWall> walls, DbLine axis, DbLine side0, DbLine side1, bool atStart, bool isBeam)
@@ -79,7 +79,8 @@ namespace SyteNix
                 foreach (DbLine side in new[] { side0, side1 })
                 {
                     DbPt pt = CurveCrossNear(side, face, atStart ? side.ptSt : side.ptEnd);
-                    if (pt != null) SetLineEnd(side, atStart, pt);
+                    DbPt far = atStart ? side.ptEnd : side.ptSt;   //已被柱剪短的边线不再延长到墙面
+                    if (pt != null && GMath.Distance(far, pt) <= GMath.Distance(far, atStart ? side.ptSt : side.ptEnd) + 0.01) SetLineEnd(side, atStart, pt);
                 }
                 return true;
             }
