@@ -147,6 +147,7 @@ namespace GuiDB
             binaryWriter.Write(font.FontFamily.Name);
             binaryWriter.Write(font.Size);
             binaryWriter.Write((int)font.Style);
+            binaryWriter.Write((int)font.Unit);
         }
 
         public void DataLoad(BinaryReader binaryReader)
@@ -160,7 +161,8 @@ namespace GuiDB
                 ifUse = binaryReader.ReadBoolean();
                 string family = binaryReader.ReadString();
                 float size = binaryReader.ReadSingle();
-                font = new Font(family, size, (FontStyle)binaryReader.ReadInt32());
+                FontStyle style = (FontStyle)binaryReader.ReadInt32();
+                font = new Font(family, size, style, (GraphicsUnit)binaryReader.ReadInt32());
             }
         }
     }
