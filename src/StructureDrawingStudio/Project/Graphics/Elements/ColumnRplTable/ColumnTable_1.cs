@@ -705,7 +705,7 @@ namespace GuiDB
 
             List<double> HDis = new List<double>();//箍筋线标注间距
             HDis.Add(proThick + stiDia / 2);
-            double stiSpcaing = (b - 2 * proThick - stiDia * 2 - 2 * CorDia - BRowsCount * bDia) /(lineNums);
+            double stiSpcaing = (b - 2 * proThick - stiDia * 2 - 2 * CorDia - BRowsCount * bDia) /(double)(lineNums);
             BarSpace = Math.Ceiling(stiSpcaing).ToString("f0");
             for (int i = 1; i < lineNums; i++)
             {
@@ -970,7 +970,7 @@ namespace GuiDB
             spacing = totalLengt / lineNums;//间距
 
             //分布箍筋
-             stiSpcaing = (h - 2 * proThick - stiDia * 2 - 2 * CorDia - HRowsCount * hDia) / (lineNums);
+             stiSpcaing = (h - 2 * proThick - stiDia * 2 - 2 * CorDia - HRowsCount * hDia) / (double)(lineNums);
             BarSpace = BarSpace + "," + Math.Ceiling(stiSpcaing).ToString("f0");
             for (int i = 1; i < lineNums; i++)
             {
