@@ -379,7 +379,7 @@ namespace GuiDB
                 for (int i = 0; i < elementsCount; i++)
                 {
                     string strType = binaryReader.ReadString();//读取图名类型（名称）
-                    DbElement eleType = CreateElement(asm, strType);
+                    dynamic eleType = CreateElement(asm, strType);
                     eleType.DataLoad(binaryReader);//创建图元并读取数据
                     GElements.Add(eleType);//添加图元  
                 }
@@ -417,7 +417,7 @@ namespace GuiDB
                 for (int i = 0; i < elementsCount; i++)
                 {
                     string strType = binaryReader.ReadString();//读取图名类型（名称）
-                    DbElement eleType = CreateElement(asm, strType);
+                    dynamic eleType = CreateElement(asm, strType);
                     eleType.DataLoad(binaryReader);//创建图元并读取数据
                     GElements.Add(eleType);//添加图元  
                 }
