@@ -103,17 +103,6 @@ namespace GuiDB
             }
         }
 
-        //文字宽度估算：汉字计2个半字宽
-        static double TextWidth(string str, double size)
-        {
-            int n = 0;
-            foreach (char c in str)
-            {
-                n += (c >= 0x4E00 && c <= 0x9FBB) ? 2 : 1;
-            }
-            return n * size / 2;
-        }
-
         public override void Activate()
         {
             Lines.Clear();
@@ -173,7 +162,7 @@ namespace GuiDB
                     rowH[r] = Math.Max(rowH[r], cells[r][c].Count * lineH);
                     foreach (DbText t in cells[r][c])
                     {
-                        colW[c] = Math.Max(colW[c], TextWidth(t.TextStr, size) + size);
+                        colW[c] = Math.Max(colW[c], GFunc.StrLength(t.TextStr) * size / 2 + size);
                     }
                 }
             }

@@ -48,6 +48,7 @@ namespace SyteNix
             ptsUnCut.Add(bPit.ConPts[0].Move(bPit.S1 / 2 + bPit.DisOffsetR, -bPit.B1 / 2 - bPit.DisOffsetD));
             foreach (var item in ptsUnCut)
             {
+                if (bPit.Ang != 0) item.RotateSelf(bPit.ConPts[0], bPit.Ang / 180 * Math.PI);
                 item.Z = z1;
             }
             for (int i = 0; i < ptsUnCut.Count - 1; i++)
