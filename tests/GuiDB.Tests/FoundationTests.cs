@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
 using CyvaZa;
 using EBCore;
 using GuiDB.Example;
@@ -18,24 +16,6 @@ namespace GuiDB.Tests
     /// </summary>
     public class FoundationTests
     {
-        // Mono has no WPF: DbElement.EleCopy (BinaryFormatter) reflects DbElement.Draw_ext(WriteableBitmap ...),
-        // so an empty PresentationCore with that type is supplied when the real one cannot be loaded.
-        static Assembly wpf;
-        static FoundationTests()
-        {
-            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
-            {
-                if (!e.Name.StartsWith("PresentationCore,")) return null;
-                if (wpf == null)
-                {
-                    AssemblyBuilder ab = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-                    ab.DefineDynamicModule("m").DefineType("System.Windows.Media.Imaging.WriteableBitmap", TypeAttributes.Public).CreateType();
-                    wpf = ab;
-                }
-                return wpf;
-            };
-        }
-
         private static GuiView Start()
         {
             GuiProject project = new GuiProject();
