@@ -15,6 +15,15 @@ namespace GuiDB
             UniqueId = Guid.NewGuid().ToString();
         }
 
+        /// <summary>
+        /// 按平面线计算图元范围及体素
+        /// </summary>
+        public override void Activate()
+        {
+            EleArea = new DbEleArea(Lines);
+            CalSolid();
+        }
+
         public override void DataSave(BinaryWriter binaryWriter)
         {
             binaryWriter.Write(0);

@@ -174,7 +174,7 @@ namespace GuiDB
 
             //特有部分
             binaryWriter.Write(TypeUId);
-            wallRec.DataSave(binaryWriter);
+            WallRec().DataSave(binaryWriter);
             axisLine_cal.DataSave(binaryWriter);
             axisLine.DataSave(binaryWriter);
 

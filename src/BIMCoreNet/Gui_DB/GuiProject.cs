@@ -1339,6 +1339,20 @@ namespace GuiDB
                         }
                     }
                 }
+                else
+                {
+                    //标签的关联按UID取用时找回（BeamReleRein已保存），梁座标记的梁需重新绑定
+                    foreach (var view in guiProject.GetViewList())
+                    {
+                        foreach (var ele in view.GElements)
+                        {
+                            if (ele as BeamSeatSign_B != null)
+                            {
+                                (ele as BeamSeatSign_B).ReBuildRele(view.GFloor.GBeams);
+                            }
+                        }
+                    }
+                }
                 #endregion
 
                 #region 链接文件对应
