@@ -14,29 +14,6 @@ namespace GuiDB.Tests
     /// </summary>
     public class ModelTests
     {
-        static System.Reflection.Assembly wpfStandIn;
-
-        /// <summary>
-        /// Mono has no WPF: DbElement.Draw_ext takes PresentationCore's WriteableBitmap, so the BinaryFormatter copy in
-        /// DbElement.EleCopy (undo records) fails there when it reflects over DbElement's methods. Mono gets an empty type.
-        /// </summary>
-        static ModelTests()
-        {
-            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
-            {
-                if (!e.Name.StartsWith("PresentationCore,")) return null;
-                if (wpfStandIn == null)
-                {
-                    var asm = AppDomain.CurrentDomain.DefineDynamicAssembly(new System.Reflection.AssemblyName("PresentationCore"),
-                        System.Reflection.Emit.AssemblyBuilderAccess.Run);
-                    asm.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.Imaging.WriteableBitmap",
-                        System.Reflection.TypeAttributes.Public).CreateType();
-                    wpfStandIn = asm;
-                }
-                return wpfStandIn;
-            };
-        }
-
         // ---------- set-up ----------
 
         /// <summary>
