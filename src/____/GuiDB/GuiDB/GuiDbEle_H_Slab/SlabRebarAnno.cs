@@ -269,7 +269,7 @@ namespace GuiDB
                     }
                     else
                     {
-                        line3 += "板面钢筋" + SlabTop + ",板底钢筋" + SlabBot;
+                        line3 += "板面钢筋" + SlabTop + ",板底钢筋" + SlabBot + "；";
                     }
                 }
                 else
