@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
 using EBCore;
 using GuiDB.Example;
 using GuiStructural;
@@ -17,26 +15,11 @@ namespace GuiDB.Tests
     /// </summary>
     public class LabelTests
     {
-        static bool wpfStandIn;
-
         /// <summary>
-        /// Starts the host with the project. The program's WPF host has PresentationCore loaded; Mono has none, and
-        /// DbElement.Draw_ext's WriteableBitmap parameter then stops any reflection over DbElement (the undo copies
-        /// through BinaryFormatter, GuiView.DataLoad's dynamic call). A stand-in WriteableBitmap type answers for it.
+        /// Starts the host with the project.
         /// </summary>
         static EBDB Start(GuiProject project)
         {
-            if (!wpfStandIn)
-            {
-                wpfStandIn = true;
-                AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
-                {
-                    if (!e.Name.StartsWith("PresentationCore,")) return null;
-                    AssemblyBuilder asm = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-                    asm.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.Imaging.WriteableBitmap", TypeAttributes.Public).CreateType();
-                    return asm;
-                };
-            }
             return Host.Start(project);
         }
 
