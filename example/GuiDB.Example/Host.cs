@@ -47,8 +47,10 @@ namespace GuiDB.Example
             {
                 texts.TextStyleInfoList[s] = new ObservableCollection<GuiTextStyle>();
                 Fonts[s] = new List<Font>();
-                foreach (Font f in DbElement.GFonts[0])
+                // DbElement's text types, then more up to the highest type the elements use (26, axis numbers) in the first type's font
+                for (int t = 0; t <= 26; t++)
                 {
+                    Font f = DbElement.GFonts[0][t < DbElement.GFonts[0].Count ? t : 0];
                     Font font = new Font(FontFamily.GenericSansSerif, (float)(f.Size * GFunc.TextScale(s)), GraphicsUnit.Pixel);
                     texts.Add(Fonts[s], new GuiTextStyle("文字" + Fonts[s].Count, font), GFunc.TextScale(s), s);
                 }

@@ -174,7 +174,7 @@ namespace GuiDB
             DbPt pt1 = ConPts[0].Rotate(pt, ang);
             DbPt pt2 = ConPts[1].Rotate(pt, ang);
 
-            GuiLevelMark gLev = new GuiLevelMark(Texts[0].TextStr, pt1, pt2, ang * 180 / Math.PI);
+            GuiLevelMark gLev = new GuiLevelMark(Texts[0].TextStr, pt1, pt2, Ang + ang * 180 / Math.PI);
             gLev.Activate();
             return gLev;
         }

@@ -84,7 +84,7 @@ namespace GuiDB
                     DbPt pt1Temp = ConPts[0].Status == 1 ? ConPts[0].Move(X, Y) : ConPts[0];
                     DbPt pt2Temp = ConPts[1].Status == 1 ? ConPts[1].Move(X, Y) : ConPts[1];
                     DbPt ptTempM = CyvaZa.GMath.GetMidPt(pt1Temp, pt2Temp);
-                    GuiNoteLine guiNoteLine = new GuiNoteLine(Texts[0].TextStr, pt1Temp, pt2Temp, (int)CyvaZa.GMath.Distance(pt1Temp, ptTempM));
+                    GuiNoteLine guiNoteLine = new GuiNoteLine(Texts.Count > 0 ? Texts[0].TextStr : "xxxx", pt1Temp, pt2Temp, (int)CyvaZa.GMath.Distance(pt1Temp, ptTempM));
                     guiNoteLine.Activate();
                     return guiNoteLine;
                 }
@@ -92,7 +92,7 @@ namespace GuiDB
                 {
                     DbPt pt1Temp = ConPts[0].Status == 1 ? ConPts[0].Move(X, Y) : ConPts[0];
                     DbPt pt2Temp = ConPts[1].Status == 1 ? ConPts[1].Move(X, Y) : ConPts[1];
-                    GuiNoteLine guiNoteLine = new GuiNoteLine(Texts[0].TextStr, pt1Temp, pt2Temp, distL);
+                    GuiNoteLine guiNoteLine = new GuiNoteLine(Texts.Count > 0 ? Texts[0].TextStr : "xxxx", pt1Temp, pt2Temp, distL);
                     guiNoteLine.Activate();
                     return guiNoteLine;
                 }
@@ -102,7 +102,7 @@ namespace GuiDB
                 DbPt pt1Temp = ConPts[0];
                 DbPt pt2Temp = ConPts[1];
                 DbPt pt3Temp = ConPts[2].Status == 1 ? ConPts[2].Move(X, Y) : ConPts[2];
-                GuiNoteLine guiNoteLine = new GuiNoteLine(Texts[0].TextStr, pt1Temp, pt2Temp, (int)CyvaZa.GMath.Distance(pt1Temp,pt3Temp));
+                GuiNoteLine guiNoteLine = new GuiNoteLine(Texts.Count > 0 ? Texts[0].TextStr : "xxxx", pt1Temp, pt2Temp, (int)CyvaZa.GMath.Distance(pt1Temp,pt3Temp));
                 guiNoteLine.ConPts[2] = pt3Temp;
                 guiNoteLine.Activate();
                 return guiNoteLine;
@@ -113,7 +113,7 @@ namespace GuiDB
             DbPt pt1Temp = ConPts[0].Rotate(pt, ang);
             DbPt pt2Temp = ConPts[1].Rotate(pt, ang);
             DbPt ptTempM = ConPts[2].Rotate(pt,ang);
-            GuiNoteLine guiNoteLine = new GuiNoteLine(Texts[0].TextStr, pt1Temp,pt2Temp,(int)CyvaZa.GMath.Distance(pt1Temp, ptTempM));
+            GuiNoteLine guiNoteLine = new GuiNoteLine(Texts.Count > 0 ? Texts[0].TextStr : "xxxx", pt1Temp,pt2Temp,(int)CyvaZa.GMath.Distance(pt1Temp, ptTempM));
             guiNoteLine.Activate();
             return guiNoteLine;
         }
@@ -122,7 +122,7 @@ namespace GuiDB
             DbPt pt1Temp = ConPts[0].Mirror(line);
             DbPt pt2Temp = ConPts[1].Mirror(line);
             DbPt ptTempM = ConPts[2].Mirror(line);
-            GuiNoteLine guiNoteLine = new GuiNoteLine(Texts[0].TextStr, pt1Temp, pt2Temp, (int)CyvaZa.GMath.Distance(pt1Temp, ptTempM));
+            GuiNoteLine guiNoteLine = new GuiNoteLine(Texts.Count > 0 ? Texts[0].TextStr : "xxxx", pt1Temp, pt2Temp, (int)CyvaZa.GMath.Distance(pt1Temp, ptTempM));
             guiNoteLine.Activate();
             return guiNoteLine;
         }

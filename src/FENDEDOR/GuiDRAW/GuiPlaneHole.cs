@@ -107,14 +107,11 @@ namespace GuiDB
             double lineAng0 = CyvaZa.GMath.LineAzimuth(ConPts[0], ConPts[1]);
             double lineAng1 = CyvaZa.GMath.LineAzimuth(ConPts[0], ConPts[1]);
             double lineAng2 = CyvaZa.GMath.LineAzimuth(ConPts[0], ConPts[2]);
-            if (lineAng2 < lineAng1 || (lineAng2 > 270 && lineAng2 < 360 && lineAng1 >= 0 && lineAng1 < 90))
+            if (lineAng2 < lineAng1 || (lineAng2 > Math.PI * 3 / 2 && lineAng2 < Math.PI * 2 && lineAng1 >= 0 && lineAng1 < Math.PI / 2))
             {
                 DbPt tempPt = ConPts[1];
                 ConPts[1] = ConPts[0];
                 ConPts[0] = tempPt;
-                DbPt tempPt2 = ConPts[1];
-                ConPts[1] = ConPts[0];
-                ConPts[0] = tempPt2;
             }
             DbLine line1 = new DbLine(ConPts[0], ConPts[2], 9);
             DbLine line2 = new DbLine(ConPts[1], ConPts[2], 9);

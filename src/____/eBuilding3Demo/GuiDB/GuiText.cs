@@ -176,7 +176,7 @@ namespace GuiDB
 		public override DbElement BackDbEle_m(DbLine line)
 		{
 			DbPt ptRoot = ConPts[0].Mirror(line);
-			GuiText guiText = new GuiText(textStr, ptRoot, 0.0 - Ang * 180.0 / Math.PI, TypeIndex, (int)horAlign, (int)verAlign);
+			GuiText guiText = new GuiText(textStr, ptRoot, 0.0 - Ang, TypeIndex, (int)horAlign, (int)verAlign);
 			guiText.Activate();
 			return guiText;
 		}
