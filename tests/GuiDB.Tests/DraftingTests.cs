@@ -10,29 +10,6 @@ namespace GuiDB.Tests
 {
     public class DraftingTests
     {
-        static System.Reflection.Assembly wpfStandIn;
-
-        /// <summary>
-        /// Mono has no WPF: DbElement.Draw_ext takes PresentationCore's WriteableBitmap, so the BinaryFormatter copy in
-        /// DbElement.EleCopy (undo records, ExplodeBlock) fails when it reflects over DbElement's methods. Mono gets an empty type.
-        /// </summary>
-        static DraftingTests()
-        {
-            System.AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
-            {
-                if (!e.Name.StartsWith("PresentationCore,")) return null;
-                if (wpfStandIn == null)
-                {
-                    var asm = System.AppDomain.CurrentDomain.DefineDynamicAssembly(new System.Reflection.AssemblyName("PresentationCore"),
-                        System.Reflection.Emit.AssemblyBuilderAccess.Run);
-                    asm.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.Imaging.WriteableBitmap",
-                        System.Reflection.TypeAttributes.Public).CreateType();
-                    wpfStandIn = asm;
-                }
-                return wpfStandIn;
-            };
-        }
-
         /// <summary>
         /// One floor: standard view 1 and natural floors 1.. (3000 high, the first 0..3000) on it; the standard view is active.
         /// </summary>
