@@ -159,12 +159,7 @@ namespace GuiDB
         //由ConPts生成板边区域
         void RenewReg()
         {
-            List<DbLine> lines = new List<DbLine>();
-            for (int i = 0; i < ConPts.Count; i++)
-            {
-                lines.Add(new DbLine(ConPts[i].EleCopy(), ConPts[(i + 1) % ConPts.Count].EleCopy(), 9));
-            }
-            _reg = new DbRegion(new DbLoop(lines));
+            _reg = GMath.GetRegionOfPolygon(ConPts);
         }
 
         public override void Activate()

@@ -103,15 +103,24 @@ namespace GuiDB.Tests
             Assert.DoesNotContain(all, l => In(l.ptSt, 2250, -750, 3750, 750) && In(l.ptEnd, 2250, -750, 3750, 750));
         }
 
-        [Fact]
-        public void BasePit_InRaft_DashedBottomSolidEdgeAndBreakLine()
+        /// <summary>
+        /// A 1200x1200 pit 300 thick at -1.5 m, turned by ang degrees, in a raft, cut as the command does.
+        /// </summary>
+        private static GuiBasePit PitInRaft(double ang)
         {
             GuiView v = Start();
             Raft(v, -5000, -5000, 5000, 5000);
-            GuiBasePit pit = new GuiBasePit(new DbPt(0, 0), 1200, 1200, 300, -1.5, 90, 300, 0);
+            GuiBasePit pit = new GuiBasePit(new DbPt(0, 0), 1200, 1200, 300, -1.5, 90, 300, ang);
             pit.Activate();
             v.AddElement(pit);
             GFunc.CutBasePitAndOthers(DbElement.EbDb, pit);
+            return pit;
+        }
+
+        [Fact]
+        public void BasePit_InRaft_DashedBottomSolidEdgeAndBreakLine()
+        {
+            GuiBasePit pit = PitInRaft(0);
 
             Assert.Equal("集水坑300厚_1200x1200", pit.Name);
             List<DbLine> bottom = pit.Lines.Where(l => l.penIndex == 49).ToList();
@@ -408,12 +417,7 @@ namespace GuiDB.Tests
         [Fact]
         public void BasePit_Rotated_BottomTurnsWithThePit()
         {
-            GuiView v = Start();
-            Raft(v, -5000, -5000, 5000, 5000);
-            GuiBasePit pit = new GuiBasePit(new DbPt(0, 0), 1200, 1200, 300, -1.5, 90, 300, 45);
-            pit.Activate();
-            v.AddElement(pit);
-            GFunc.CutBasePitAndOthers(DbElement.EbDb, pit);
+            GuiBasePit pit = PitInRaft(45);
 
             List<DbLine> bottom = pit.Lines.Where(l => l.penIndex == 49).ToList();
             Assert.Equal(4 * 1800, Len(bottom), 3);

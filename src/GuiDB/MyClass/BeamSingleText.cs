@@ -28,27 +28,12 @@ namespace GuiDB.MyClass
     }
 
     /// <summary>
-    /// 梁下部配筋字符,如 "4_25"、"2_25+2_22"、"6_25 2/4"
+    /// 梁下部配筋字符,如 "4_25"、"2_25+2_22"、"6_25 2/4"：与上部字符同一解析
     /// </summary>
-    public class BeamSingleText5
+    public class BeamSingleText5 : BeamSingleText4
     {
-        /// <summary>
-        /// 1:解析成功 0:失败
-        /// </summary>
-        public int ifOk = 0;
-        /// <summary>
-        /// 纵筋面积(mm²)
-        /// </summary>
-        public double Area = 0;
-
-        public BeamSingleText5(string str)
+        public BeamSingleText5(string str) : base(str)
         {
-            double area;
-            if (BeamBarStr.Parse(str, out area))
-            {
-                ifOk = 1;
-                Area = area;
-            }
         }
     }
 
