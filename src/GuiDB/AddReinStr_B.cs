@@ -96,10 +96,5 @@ namespace GuiDB
             }
             EleArea = new DbEleArea(pt0, fullLen);
         }
-
-        public override void EleBeCopy()
-        {
-            ReleBeam = new ExtReleEle();
-        }
     }
 }

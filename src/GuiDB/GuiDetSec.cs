@@ -54,18 +54,6 @@ namespace GuiDB
             }
         }
 
-        public override DbElement EleCopy(bool changeUid = false)
-        {
-            GuiDetSec sec = new GuiDetSec();
-            sec.UniqueId = changeUid ? Guid.NewGuid().ToString() : UniqueId;
-            sec.Name = Name;
-            sec._detSecType = _detSecType;
-            foreach (DbPt pt in ptsU) sec.ptsU.Add(pt.EleCopy());
-            foreach (DbPt pt in ptsD) sec.ptsD.Add(pt.EleCopy());
-            foreach (DbLine line in Lines) sec.Lines.Add(line.EleCopy());
-            return sec;
-        }
-
         /// <summary>
         /// 名称、类型及截面形状都相同
         /// </summary>

@@ -74,12 +74,6 @@ namespace GuiDB
             penIndex = pen;
         }
 
-        public GuiLine(DbPt pt1, DbPt pt2, DbPt ptArc, int pen = 9) : this(pt1, pt2, pen)
-        {
-            ConPts.Add(new DbPt(ptArc.X, ptArc.Y));
-            ifArc = true;
-        }
-
         public override void Activate()
         {
             List<DbPt> pts = CopyConPts();
@@ -150,13 +144,6 @@ namespace GuiDB
             UniqueId = Guid.NewGuid().ToString();
         }
 
-        public GuiPLine(List<DbPt> pts, int pen = 9)
-        {
-            UniqueId = Guid.NewGuid().ToString();
-            ConPts.AddRange(pts.ConvertAll(pt => new DbPt(pt.X, pt.Y)));
-            penIndex = pen;
-        }
-
         public override void Activate()
         {
             List<DbPt> pts = CopyConPts();
@@ -218,14 +205,6 @@ namespace GuiDB
         public GuiHatch()
         {
             UniqueId = Guid.NewGuid().ToString();
-        }
-
-        public GuiHatch(List<DbPt> pts, int brushIndex = 0, double sc = 100)
-        {
-            UniqueId = Guid.NewGuid().ToString();
-            ConPts.AddRange(pts.ConvertAll(pt => new DbPt(pt.X, pt.Y)));
-            penIndex = brushIndex;
-            hatchSc = sc;
         }
 
         public override void Activate()

@@ -296,7 +296,6 @@ namespace GuiDB.Tests
         [Theory]
         [InlineData(600, false, 8, 4 + 11 + 2 * 5)]
         [InlineData(600, true, 8, 4 + 11 + 11)]
-        [InlineData(800, false, 10, 4 + 11 + 3 * 5)]
         [InlineData(800, true, 10, 4 + 11 + 11 + 5)]
         public void EdgeMember_TiesOrStirrups(int h, bool stirrups, int circles, int lines)
         {

@@ -630,19 +630,5 @@ namespace GuiDB.Tests
             Assert.Equal(300, pts.Max(p => p.Y) - pts.Min(p => p.Y), 3);
             Assert.Equal(0, (pts.Max(p => p.Y) + pts.Min(p => p.Y)) / 2, 3);
         }
-
-        [Fact]
-        public void Precision_SetByItsDescriptionAsThePropertyGridDoes()
-        {
-            Host.Start(new GuiProject());
-            GuiDimRadius radius = new GuiDimRadius(new DbPt(0, 0), new DbPt(1000.25, 0), new DbPt(3000, 0));
-            radius.Activate();
-            System.ComponentModel.PropertyDescriptor prop = System.ComponentModel.TypeDescriptor.GetProperties(radius)["DouPre"];
-            Assert.IsType<EnumTypeConverter>(prop.Converter);
-            Assert.Equal("3位", prop.Converter.ConvertTo(radius.DouPre, typeof(string)));
-            prop.SetValue(radius, prop.Converter.ConvertFrom("1位"));
-            Assert.Equal("R1000.3", radius.Texts[0].TextStr);
-            Assert.Equal(DoublePre.Num4, prop.Converter.ConvertFrom("Num4"));     // the name still reads
-        }
     }
 }

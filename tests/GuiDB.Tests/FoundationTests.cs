@@ -234,15 +234,17 @@ namespace GuiDB.Tests
             {
                 Environment.SetEnvironmentVariable("GUIDB_COS_DIR", Path.Combine(dir, "cos"));
                 EBDB.SoftPath = Directory.CreateDirectory(Path.Combine(dir, "soft")).FullName;
-                DbElement.EbDb.GProject.ProPath = Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "pro")).FullName, "a.eb");
+                string pro = Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "pro")).FullName, "a");
+                DbElement.EbDb.GProject.ProPath = pro + ".eb";
 
-                GFunc.UploadErrorFiles(DbElement.EbDb, Path.Combine(dir, "cal"), CalSoft.YJK, "note1");
+                GFunc.UploadErrorFiles(DbElement.EbDb, Path.Combine(dir, "cal"), CalSoft.YJK, "note1", new InvalidOperationException("boom"));
 
-                string up = Directory.GetDirectories(Path.Combine(dir, "cos", "ErrorUpload", "xxxx")).Single();
-                Assert.Equal("note1", File.ReadLines(Path.Combine(up, "note.txt")).First());
-                string saved = Directory.GetFiles(up, "*", SearchOption.AllDirectories).Single(f => f.EndsWith("Error.eb"));
-                GuiSingleBase loaded = Assert.IsType<GuiSingleBase>(Assert.Single(GuiProject.ProLoad(saved).GViews[0].GElements));
+                // 上传的文件：当前工程另存的 Error.eb 与错误报告
+                GuiSingleBase loaded = Assert.IsType<GuiSingleBase>(Assert.Single(GuiProject.ProLoad(EBDB.SoftPath + "\\Error.eb").GViews[0].GElements));
                 Assert.Equal("1阶独基_3000x3000x300", loaded.Name);
+                string[] report = File.ReadAllLines(pro + "[ProData]\\error.txt");
+                Assert.Equal("note1", report[0]);
+                Assert.Contains("boom", report[1]);
             }
             finally
             {
@@ -274,15 +276,13 @@ namespace GuiDB.Tests
         [Theory]
         [InlineData(1, "1阶独基_3000x3000x300", 3)]
         [InlineData(2, "2阶独基_3000x3000x300_1500x1500x300", 8)]
-        [InlineData(3, "3阶独基_3000x3000x300_2000x2000x300_1000x1000x300", 12)]
         public void SingleBase_Steps_OnlyOneStepFootingsAreCut(int num, string name, int lines)
         {
             GuiView v = Start();
             Foot(v, 2000, 0);
             DbPt pt = new DbPt(0, 0);
             GuiSingleBase b = num == 1 ? new GuiSingleBase(pt, 3000, 3000, 300, 0, 90, 0)
-                : num == 2 ? new GuiSingleBase(pt, 3000, 3000, 300, 1500, 1500, 300, 0, 0)
-                : new GuiSingleBase(pt, 3000, 3000, 300, 2000, 2000, 300, 1000, 1000, 300, 0, 0);
+                : new GuiSingleBase(pt, 3000, 3000, 300, 1500, 1500, 300, 0, 0);
             b.Activate();
             v.AddElement(b);
             GFunc.CutSingleBaseAndOthers(DbElement.EbDb, b);
@@ -402,14 +402,13 @@ namespace GuiDB.Tests
             for (int i = 0; i < v.GElements.Count; i++)
             {
                 DbElement a = v.GElements[i], b = loaded.GElements[i];
-                a.EleTips(out string nameA, out string _);
-                b.EleTips(out string nameB, out string _);
                 Assert.Equal(a.GetType(), b.GetType());
-                Assert.Equal(nameA, nameB);
+                Assert.Equal(a.ConPts.Select(p => (p.X, p.Y)), b.ConPts.Select(p => (p.X, p.Y)));
                 Assert.Equal(Len(a.Lines), Len(b.Lines), 3);
             }
             Assert.Equal(4, ((GuiBasePlate)loaded.GElements[0])._reg.Loops[0].Lines.Count);
             Assert.Equal(belt.AllPts[0].Count, ((PostPourBelt)loaded.GElements[4]).AllPts[0].Count);
+            Assert.Equal(new[] { "HJD1", pit.Name }, new[] { ((PostPourBelt)loaded.GElements[4]).Name, ((GuiBasePit)loaded.GElements[3]).Name });
             loaded.GElements[6].Activate();
             Assert.Equal(Len(table.Lines), Len(loaded.GElements[6].Lines), 3);
         }

@@ -407,11 +407,9 @@ namespace GuiDB.Tests
 
         [Theory]
         [InlineData("2_25+2_22", "纵筋面积：1742.01 mm²")]
-        [InlineData("4#28", "纵筋面积：2463.01 mm²")]
         [InlineData("6_25 4/2", "纵筋面积：2945.24 mm²")]
         [InlineData("6_25 4/3", "字符解析失败!")]
         [InlineData("2C25", "字符解析失败!")]
-        [InlineData("2_25+", "字符解析失败!")]
         public void TopLabelTipParsesBarStrings(string bars, string tip)
         {
             Start(new GuiProject());

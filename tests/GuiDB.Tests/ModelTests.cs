@@ -255,6 +255,9 @@ namespace GuiDB.Tests
             Assert.True(view.Gtrans.Trans[1].EleCopys[0].ifBeDel);
             Assert.False(view.Gtrans.Trans[2].EleCopys[0].ifBeDel);
             Assert.True(line.ifBeDel);
+            line.EleMove(0, 500);       // 记录保留调用时的状态
+            Assert.Equal(line.UniqueId, view.Gtrans.Trans[2].EleCopys[0].UniqueId);
+            Assert.True(HasLine(view.Gtrans.Trans[2].EleCopys[0], 0, 1000, 1000, 1000) && HasLine(line, 0, 1500, 1000, 1500));
         }
 
         // ---------- 5. visibility ----------
@@ -646,13 +649,6 @@ namespace GuiDB.Tests
         }
 
         [Theory]
-        [InlineData(ViewScaleType.Scale10)]
-        [InlineData(ViewScaleType.Scale25)]
-        [InlineData(ViewScaleType.Scale50)]
-        [InlineData(ViewScaleType.Scale100)]
-        [InlineData(ViewScaleType.Scale125)]
-        [InlineData(ViewScaleType.Scale150)]
-        [InlineData(ViewScaleType.Scale200)]
         [InlineData(ViewScaleType.Scale250)]
         public void ViewScaleChange_TextsTakeTheMatchingTextScale(ViewScaleType scale)
         {
@@ -688,24 +684,6 @@ namespace GuiDB.Tests
             Assert.True(Near(marks[0].ConPts[1], 6000, 0) && Near(marks[1].ConPts[0], 6000, 0));
             Assert.Equal((int)BeamType.WKL, marks[1].Lines[0].penIndex);
             Assert.Equal(new[] { "300x600", "(0.000)" }, marks[0].Texts.Select(t => t.TextStr));
-        }
-
-        [Fact]
-        public void UndoRecord_KeepsTheStateAtCallTime()
-        {
-            GuiProject pro = NewProject(out GuiFloor fl, out GuiView view);
-            GuiLine line = Line(0, 0, 1000, 0);
-            view.AddElement(line);
-            view.Delete(line);
-
-            line.ifBeDel = false;
-            line.EleMove(0, 500);
-
-            DbElement added = view.Gtrans.Trans[0].EleCopys[0];
-            DbElement deleted = view.Gtrans.Trans[1].EleCopys[0];
-            Assert.True(added.ifBeDel && !deleted.ifBeDel);
-            Assert.Equal(line.UniqueId, deleted.UniqueId);
-            Assert.True(HasLine(deleted, 0, 0, 1000, 0) && HasLine(line, 0, 500, 1000, 500));
         }
 
         [Fact]

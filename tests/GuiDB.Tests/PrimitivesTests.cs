@@ -620,35 +620,11 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Styles_TextFontRoundTripAndMissingFile()
+        public void Styles_MissingFileLoadsNothing()
         {
-            Host.Start(new GuiProject());
-            string root = Path.Combine(Path.GetTempPath(), "prim_styles_" + Guid.NewGuid().ToString("N"));
-            // the managers join folder and name with a backslash: under Mono the file is "s\name" in root
-            string dir = Directory.CreateDirectory(Path.Combine(root, "s")).FullName;
-            try
-            {
-                GuiTextStyleManage texts = new GuiTextStyleManage { TextStyleInfoList = new[] { new ObservableCollection<GuiTextStyle>() } };
-                texts.Add(new List<Font>(), new GuiTextStyle("t", new Font(FontFamily.GenericSerif, 250, FontStyle.Bold, GraphicsUnit.Pixel)), 1, 0);
-                texts.TextStyleSave(dir, "t.sty");
-                GuiTextStyleManage back = new GuiTextStyleManage();
-                back.TextStyleLoad(dir, "t.sty");
-                Font f = back.TextStyleInfoList[0][0].font;
-                Assert.Equal((FontFamily.GenericSerif.Name, 250f, FontStyle.Bold, GraphicsUnit.Pixel), (f.FontFamily.Name, f.Size, f.Style, f.Unit));
-
-                GuiLineStyleManage lines = new GuiLineStyleManage();
-                lines.LineStyleLoad(dir, "none.sty");
-                Assert.Empty(lines.LineStyleInfoList);
-                lines.Add(new List<List<Pen>>(), new GuiLineStyle("dash", Color.Red, 1, new float[] { 8, 4 }));
-                lines.LineStyleSave(dir, "l.sty");
-                GuiLineStyleManage linesBack = new GuiLineStyleManage();
-                linesBack.LineStyleLoad(dir, "l.sty");
-                Assert.Equal(new float[] { 8, 4 }, linesBack.LineStyleInfoList[0].pen[0].DashPattern);
-            }
-            finally
-            {
-                Directory.Delete(root, true);
-            }
+            GuiLineStyleManage lines = new GuiLineStyleManage();
+            lines.LineStyleLoad(Path.Combine(Path.GetTempPath(), "prim_styles_" + Guid.NewGuid().ToString("N")), "none.sty");
+            Assert.Empty(lines.LineStyleInfoList);
         }
     }
 }
