@@ -42,5 +42,23 @@ namespace GuiDB
             }
             EleArea = GFunc.CalExactEleArea(ConPts);
         }
+
+        public override void EleBeDel()
+        {
+            GFunc.CutDetSecUnitAndOthers(EbDb, this);
+        }
+        public override void EleMove(double X, double Y)
+        {
+            GuiDetSecUnit beforeMove = EleCopy(true) as GuiDetSecUnit;
+
+            for (int i = 0; i < ConPts.Count; i++)
+            {
+                ConPts[i].MoveSelf(X, Y);
+            }
+
+            this.Activate();
+            GFunc.CutDetSecUnitAndOthers(EbDb, this);
+            GFunc.CutDetSecUnitAndOthers(EbDb, beforeMove);
+        }
     }
 }

@@ -109,11 +109,11 @@ namespace GuiDB
             Lines.Add(new DbLine(ConPts[5], ConPts[6], 25));
             Lines.Add(new DbLine(ConPts[6], ConPts[7], 25));
             Lines.Add(new DbLine(ConPts[7], ConPts[0], 25));
-            GuiDim guiDim = new GuiDim(ConPts[1], ConPts[2], ConPts[8], 150, 100, 100, 0.25, false);
+            GuiDim guiDim = new GuiDim(ConPts[1], ConPts[2], ConPts[8], 150, 100, 100, 1 / Sc, false);
             guiDim.Activate();
             Lines.AddRange(guiDim.Lines);
             Texts.AddRange(guiDim.Texts);
-            guiDim = new GuiDim(ConPts[0], ConPts[1], ConPts[9], 150, 100, 100, 0.25, false);
+            guiDim = new GuiDim(ConPts[0], ConPts[1], ConPts[9], 150, 100, 100, 1 / Sc, false);
             guiDim.Activate();
             Lines.AddRange(guiDim.Lines);
             Texts.AddRange(guiDim.Texts);

@@ -275,6 +275,9 @@ namespace GuiDB.Tests
             Near(new DbPt(2280, 280), detail.Circles[0].CPt);
             Near(new DbPt(680, 280), detail.Circles[2].CPt);
             Assert.Equal(100, detail.Circles[0].Dia, 6);
+            detail = new OverhangPlate(new DbPt(0, 0), sc: 5);
+            detail.Activate();
+            Assert.Equal(new[] { "100", "600" }, detail.Texts.Take(2).Select(t => t.TextStr));
         }
 
         /// <summary>
@@ -390,6 +393,8 @@ namespace GuiDB.Tests
             Assert.Contains(corners, c => System.Math.Abs(c.X - x) < 0.01 && System.Math.Abs(c.Y - y) < 0.01);
             DbPt centre = hole.Lines[0].ptEnd;     // the diagonals meet inside the hole
             Assert.True(CyvaZa.GMath.IfPtInPolygon(centre, new List<DbPt> { new DbPt(0, 0), new DbPt(x, y), p2, new DbPt(p2.X - x, p2.Y - y) }));
+            hole.Activate();                       // a second Activate draws the same lines
+            Near(centre, hole.Lines[0].ptEnd);
         }
 
         [Theory]

@@ -369,6 +369,12 @@ namespace GuiDB.Tests
             List<DbLine> all = units[0].Lines.Concat(units[1].Lines).ToList();
             Assert.Equal(visible, Len(all.Where(l => l.penIndex == 9)), 3);
             Assert.Equal(hidden, all.Count(l => l.penIndex == 50));
+            units[1].EleMove(5000, 0);
+            Assert.Equal(4000, Len(units[0].Lines), 3);     // the unit left behind is whole again
+            units[1].EleMove(-5000, 0);
+            Assert.Equal(visible, Len(units.SelectMany(u => u.Lines).Where(l => l.penIndex == 9)), 3);
+            v.Delete(units[1]);
+            Assert.Equal(4000, Len(units[0].Lines), 3);
         }
 
         [Fact]

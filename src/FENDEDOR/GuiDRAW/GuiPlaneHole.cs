@@ -112,6 +112,7 @@ namespace GuiDB
                 DbPt tempPt = ConPts[1];
                 ConPts[1] = ConPts[0];
                 ConPts[0] = tempPt;
+                lineAng0 = CyvaZa.GMath.LineAzimuth(ConPts[0], ConPts[1]);
             }
             DbLine line1 = new DbLine(ConPts[0], ConPts[2], 9);
             DbLine line2 = new DbLine(ConPts[1], ConPts[2], 9);
