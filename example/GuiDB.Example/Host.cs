@@ -13,7 +13,7 @@ namespace GuiDB.Example
     public static class Host
     {
         /// <summary>
-        /// Pens by pen index: DbElement's own 16, then the project's line styles up to the highest pen the elements use (65).
+        /// Pens by pen index: DbElement's own 16, then the project's line styles up to the highest pen the elements use (67).
         /// </summary>
         public static List<List<Pen>> Pens;
         /// <summary>
@@ -57,7 +57,7 @@ namespace GuiDB.Example
 
             Pens = new List<List<Pen>>(DbElement.GPens);
             project.GLineStyleManage_user.LineStyleInfoList.Clear();
-            while (Pens.Count <= 65)
+            while (Pens.Count <= 67)
             {
                 // odd pens dashed (hidden and cut lines), even pens solid
                 float[] dash = Pens.Count % 2 == 1 ? new float[] { 8, 4 } : null;
@@ -101,6 +101,7 @@ namespace GuiDB.Example
         {
             db.ActivView2D = new View2D(view);
             db.GProject.ActivViewUid = view.UniqueId;
+            db.ActivView2D.EleVisibleRegen();
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using CyvaZa;
 
@@ -95,6 +96,22 @@ namespace GuiDB
                 fullLen = Math.Max(fullLen, (int)Math.Max(GMath.Distance(pt0, p1), GMath.Distance(pt0, p2)));
             }
             EleArea = new DbEleArea(pt0, fullLen);
+        }
+
+        /// <summary>
+        /// 元素被成功删除后的函数调用,同SubReinStr_B.EleBeDel
+        /// </summary>
+        public override void EleBeDel()
+        {
+            GTempTrans = new GuiTrans();
+            if (!ReleBeam.ifActiv) return;
+            foreach (DbElement el in ReleBeam.ifMultSec ? ReleBeam.ReleEles : new List<DbElement> { ReleBeam.ReleEle })
+            {
+                GuiBeam releEle = el as GuiBeam;
+                if (releEle == null || releEle.ifBeDel) continue;
+                GTempTrans.Add(releEle);
+                releEle.GetBeamReleRein(EbDb.ActivView2D.GView.UniqueId).AddStrEles.RemoveAll(r => r.ReleUid == UniqueId);
+            }
         }
 
         public override void EleBeCopy()

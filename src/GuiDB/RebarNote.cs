@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
+using System.IO;
 
 namespace GuiDB
 {
@@ -87,6 +88,32 @@ namespace GuiDB
             this.textStr = barnote;
         }
           
+        public override void DataSave(BinaryWriter binaryWriter)
+        {
+            binaryWriter.Write(GetType().ToString());
+            binaryWriter.Write(0);
+            PubSave(binaryWriter);
+            binaryWriter.Write(sc);
+            binaryWriter.Write(edgeOffset);
+            binaryWriter.Write(textStr);
+            binaryWriter.Write(ifTop);
+            binaryWriter.Write(ifCor);
+        }
+
+        public override void DataLoad(BinaryReader binaryReader)
+        {
+            int ver = binaryReader.ReadInt32();
+            if (ver == 0)
+            {
+                PubLoad(binaryReader);
+                sc = binaryReader.ReadDouble();
+                edgeOffset = binaryReader.ReadDouble();
+                textStr = binaryReader.ReadString();
+                ifTop = binaryReader.ReadBoolean();
+                ifCor = binaryReader.ReadBoolean();
+            }
+        }
+
         public override void Activate()
         {
             this.Lines.Clear();
@@ -232,26 +259,20 @@ namespace GuiDB
 
         public override DbElement BackDbEle_s(double X, double Y)
         {
-            var newptend1 = this.ConPts[0].Status == 1 ? this.ConPts[0].Move(X, Y) : this.ConPts[0];
-            var newptend2 = this.ConPts[1].Status == 1 ? this.ConPts[1].Move(X, Y) : this.ConPts[1];          
-            ExtTieBar renote = new ExtTieBar(newptend1, newptend2, 4);
+            RebarNote renote = new RebarNote(this.ConPts.Select(p => p.Status == 1 ? p.Move(X, Y) : p).ToList(), textStr, sc);
             renote.Activate();
             return renote;
         }
         public override DbElement BackDbEle_r(DbPt pt, double ang)
         {
-            var newptend1 = this.ConPts[0].Rotate(pt, ang);
-            var newptend2 = this.ConPts[1].Rotate(pt, ang);
-            ExtTieBar renote = new ExtTieBar(newptend1, newptend2, 4);
+            RebarNote renote = new RebarNote(this.ConPts.Select(p => p.Rotate(pt, ang)).ToList(), textStr, sc);
             renote.Activate();
             return renote;
         }
 
         public override DbElement BackDbEle_m(DbLine line)
         {     
-            var newptend1 = this.ConPts[0].Mirror(line);
-            var newptend2 = this.ConPts[1].Mirror(line);
-            ExtTieBar renote = new ExtTieBar(newptend1, newptend2, 4);
+            RebarNote renote = new RebarNote(this.ConPts.Select(p => p.Mirror(line)).ToList(), textStr, sc);
             renote.Activate();
             return renote;
         }

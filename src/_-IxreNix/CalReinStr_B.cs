@@ -32,13 +32,10 @@ namespace GuiDB
             Ang = ang;
             foreach (string str in textStr)
             {
-                if (str != null && str != "")
-                {
-                    DbText text = new DbText();
-                    text.TextStr = str;
-                    text.TextRec.penIndex = 37;
-                    Texts.Add(text);
-                }
+                DbText text = new DbText();
+                text.TextStr = str;
+                text.TextRec.penIndex = 37;
+                Texts.Add(text);
             }
         }
         /// <summary>

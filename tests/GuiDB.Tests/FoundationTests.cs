@@ -204,12 +204,12 @@ namespace GuiDB.Tests
             p.GFloors.Add(floor);
             GuiView stan = new GuiView(floor, 100) { VSort = ViewSort.StanView, VNum = 1 };
             p.GStanViews.Add(stan);
-            floor.GBeams.Add(new GuiBeam { shareStr1_2 = "30" });
             p.naturalFlManage.naturalFlInfos.Add(new NaturalFlInfo(1, 1, "1F") { FlBotLev = -1500, FlHeight = 4500 });
             p.naturalFlManage.naturalFlInfos.Add(new NaturalFlInfo(2, 1, "2F") { FlBotLev = 3000, FlHeight = 3000 });
             p.naturalFlManage.naturalFlInfos.Add(new NaturalFlInfo(3, 1, "3F") { FlBotLev = 6000, FlHeight = 3000 });
             p.UpDateNatuViews();
             Host.Open(db, stan);
+            floor.GBeams.Add(new GuiBeam { shareStr1_2 = "30" });
 
             FFLTblCom table = GFunc.FloorLevelTable(db, new DbPt(0, 0), new[] { false, false, false, true, false, false });
 

@@ -89,6 +89,7 @@ namespace GuiDB.Tests
         {
             GuiView view = Plan();
             GuiBeam beam = Beam(view, 0, 6000);
+            Host.Open(DbElement.EbDb, view);    // opened with the beam on its floor
             TopReinStr_B top = Add(view, new TopReinStr_B("2_25", new DbPt(500, 3000), 0, 100));
 
             top.EleMove(0, -2800);      // dropped above the beam's start
@@ -166,6 +167,9 @@ namespace GuiDB.Tests
             AssertLine(-1000, 500, 1000, 500, sub.Lines[2]);
             AssertLine(5500, 500, 6800, 500, add.Lines[2]);
             AssertPt(6000, 400, add.Texts[0].Pt);
+
+            view.Delete(add);
+            Assert.Empty(Rein(beam, view).AddStrEles);
         }
 
         [Fact]
@@ -211,6 +215,10 @@ namespace GuiDB.Tests
             AssertPt(750, 0, cal.Texts[2].Pt);
             AssertPt(500, 0, cal.Texts[3].Pt);
             Assert.All(cal.Texts, t => Assert.Equal((6, 2, 90.0, false), (t.TypeIndex, t.ColorIndex, t.Ang, t.IsEnabled)));
+
+            CalReinStr_B blank = new CalReinStr_B(new List<string> { "KL2", "", "4_20" }, new DbPt(1000, 0), 90, 100);
+            blank.Activate();
+            AssertPt(750, 0, blank.Texts[2].Pt);
         }
 
         [Fact]
@@ -304,7 +312,7 @@ namespace GuiDB.Tests
         [Fact]
         public void Job9_RebarNoteAndSlabNotes()
         {
-            Start(new GuiProject());
+            GuiView view = Plan();
             List<DbPt> rect = new List<DbPt> { new DbPt(0, 0), new DbPt(4000, 0), new DbPt(4000, 3000), new DbPt(0, 3000) };
             RebarNote note = new RebarNote(rect, "_10@150");
             note.Activate();
@@ -312,6 +320,9 @@ namespace GuiDB.Tests
             AssertLine(2000, 3000, 2120, 3200, note.Lines[4]);       // leader from the top edge's middle
             Assert.Equal("_10@150", note.Texts.Single().TextStr);
             AssertPt(2120, 3200, note.Texts[0].Pt);
+            RebarNote copy = Assert.IsType<RebarNote>(note.BackDbEle_m(new DbLine(new DbPt(0, 0), new DbPt(0, 1))));
+            Assert.Equal("_10@150", copy.TextStr);
+            AssertLine(-2000, 3000, -1880, 3200, copy.Lines[4]);
 
             SlabRebarAnno anno = new SlabRebarAnno(new DbPt(0, 0), new DbPt(8000, 0)) { TextScaleIndex = 3 };
             anno.Activate();
@@ -326,6 +337,15 @@ namespace GuiDB.Tests
             AssertLine(2000, 4000, 4000, 4000, par.Lines[5]);         // stretched to the 2000 minimum
             Assert.Equal(new[] { "此区域钢筋采用", "双层双向通长布置，板面钢筋_8@200,板底钢筋_8@200" }, par.Texts.Select(t => t.TextStr));
             Assert.Equal((2, 1), (par.Texts[0].VerAlign, par.Texts[1].VerAlign));
+
+            view.GElements.AddRange(new DbElement[] { note, par });
+            Host.Draw(view, 100, 100).Dispose();
+            string path = Path.GetTempFileName();
+            GuiView.GProject.ProSave(path);
+            GuiProject loaded = GuiProject.ProLoad(path);
+            File.Delete(path);
+            Assert.Equal("_10@150", Assert.IsType<RebarNote>(loaded.GViews[0].GElements[0]).TextStr);
+            Assert.IsType<SlabParDescrip>(loaded.GViews[0].GElements[1]);
         }
 
         [Fact]
