@@ -65,11 +65,18 @@ namespace GuiDB.Tests
             Assert.Equal(4, e.Lines.Count);
             Assert.Single(e.Hatchs);
             Assert.Empty(e.Circles);
+            Assert.Equal(new[] { 200, 600 }, new[] { e.B, e.H });
 
             e.DeType = WallDetailType.Num2;   // rebar loft only: the bars' solid lines
             Assert.Equal(11 + 2 * 5, e.Lines.Count);
             Assert.All(e.Lines, l => Assert.Equal((int)EPenStyle.SolidLine, l.penIndex));
             Assert.Empty(e.Circles);
+            Assert.Equal(new[] { 200, 600 }, new[] { e.B, e.H });
+
+            ExtEdgeMember_1 off = new ExtEdgeMember_1(new DbPt(1000, 500), 250, 800);
+            off.Activate();
+            off.Activate();
+            Assert.Equal(new[] { 250, 800 }, new[] { off.B, off.H });
         }
 
         [Fact]
@@ -115,6 +122,9 @@ namespace GuiDB.Tests
             Assert.Single(full.Circles);
             Assert.Equal(2 * (500 + 70), full.Circles[0].Dia, 6);
             Assert.Equal(4, full.Lines.Count);
+            ExtStirrupBar1 onCentre = new ExtStirrupBar1(new DbPt(0, 0), new DbPt(0, 0), new DbPt(-300, -400), new DbPt(300, -400));
+            onCentre.Activate();
+            Assert.Equal(2 * (Math.Sqrt(800) + 70), onCentre.Circles[0].Dia, 6);
 
             ExtStirrupBar1 arcs = new ExtStirrupBar1(new DbPt(0, 0), new DbPt(300, 400), new DbPt(0, 0), new DbPt(0, 0)) { arcStir = ArcSti.Num1 };
             arcs.Activate();
@@ -158,6 +168,10 @@ namespace GuiDB.Tests
             Assert.Equal("282743.34", c.AllArea);
             Assert.Equal("58.90", c.RebarAs);
             Assert.Equal("2.083", c.RebarRatio);
+
+            ColumnDetail_3 r = new ColumnDetail_3(new DbPt(0, 0), 800) { rowsCount = 10, dia = 22 };
+            r.Activate();
+            Assert.Equal("165", r.BarSpace);
         }
 
         [Fact]
@@ -170,10 +184,13 @@ namespace GuiDB.Tests
             Assert.Equal(8, p.Circles.Count);
             Assert.Equal(new[] { 4, 2, 2 }, new[] { p.CorReinNum, p.BReinNum, p.HReinNum });
             Assert.Equal("360000", p.AllArea);
+            Assert.Equal("4.52,2.26,2.26", p.RebarAs);
+            Assert.Equal("0.251", p.RebarRatio);
 
             p.LeftExtension = 400;   // trapezoid: the bottom side 400 longer to the left; 400/200 = 2 bars spread on the extension, 1 under the top corner
             Assert.Equal("480000", p.AllArea);
             Assert.Equal(3, p.LExtentReinNum);
+            Assert.Equal("0.259", p.RebarRatio);
             Assert.Equal(11, p.Circles.Count);
         }
 
@@ -214,6 +231,7 @@ namespace GuiDB.Tests
             Assert.Equal("8_12", rt.RebarStr);
             Assert.Equal("_8@100/200", rt.StiStr);
             Assert.Equal("360000", rt.AllArea);
+            Assert.Equal("0.251", rt.RebarRatio);
         }
 
         [Fact]

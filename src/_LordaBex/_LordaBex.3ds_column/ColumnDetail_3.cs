@@ -335,7 +335,6 @@ namespace GuiDB
             int mainSecNum = 0;
             if (mainStr.Length == 3)
                 int.TryParse(mainStr[2], out mainSecNum);
-            BarSpace = Math.Ceiling(Math.PI * (d - proThick * 2 - mainNum * 2 - dia) / rowsCount - dia).ToString("f0");
 
             double allStiLen = Math.PI * (d - proThick * 2 - mainNum);
             DbPt rStiPt = this.ConPts[0].Move(0, d / 2 - proThick - mainNum - dia / 2);
@@ -345,6 +344,7 @@ namespace GuiDB
             double rebarCenterR = outCircle.Dia / 2;
 
             rowsCount = (int)(Math.Ceiling(rowsCount / 4.0) * 4);
+            BarSpace = Math.Ceiling(Math.PI * (d - proThick * 2 - mainNum * 2 - dia) / rowsCount - dia).ToString("f0");
             bundle = (int)(Math.Ceiling(bundle / 4.0) * 4);
             if (bundle > rowsCount)
             {

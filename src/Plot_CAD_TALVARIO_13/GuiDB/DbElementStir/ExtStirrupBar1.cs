@@ -128,6 +128,8 @@ namespace GuiDB
                 if (GMath.IfOverlap(ConPts[0], ConPts[1], 20.0))
                 {
                     ConPts[1] = ConPts[0].Move(20.0, 20.0);
+                    tarR = GMath.Distance(ConPts[0], ConPts[1]) + 17.5 * scale;
+                    cir = new DbCircle(ConPts[0], 2.0 * tarR, 26, false);
                 }
 
                 if (GMath.IfOverlap(ConPts[0], ConPts[2], 0.01))

@@ -424,8 +424,8 @@ namespace GuiDB
             OffsetSc = OffsetSc.Standard() * 1.5 * 40 * scale;
 
             /*读取构件长宽尺寸*/
-            b = (int)GMath.Distance(ConPts[2], ConPts[3]);//b 实际为构件宽度
-            h = (int)GMath.Distance(ConPts[0], ConPts[1]);
+            b = (int)Math.Round(GMath.Distance(ConPts[2], ConPts[3]));//b 实际为构件宽度
+            h = (int)Math.Round(GMath.Distance(ConPts[0], ConPts[1]));
             double LHeightReal = h;
             this.Ang = GMath.LineAzimuth(ConPts[0], ConPts[1]);
             DbPt ptt = new DbPt((ConPts[0].X + ConPts[1].X) / 2, (ConPts[0].Y + ConPts[1].Y) / 2);
@@ -948,10 +948,10 @@ namespace GuiDB
                         Lines.Add(lastline2);
                         Lines.AddRange(aawww1.Lines);
                     }
-                    h = (int)(h / scale);
-                    b = (int)(b / scale);
                 }
             }
+            h = (int)(h / scale);
+            b = (int)(b / scale);
             #endregion
         }
         #endregion
