@@ -493,9 +493,9 @@ namespace GuiDB
             double bReinArea = Math.PI * Math.Pow(bDia, 2) / 4;
             double hReinArea = Math.PI * Math.Pow(hDia, 2) / 4;
             int iniReinNum = ifCorBundle ? 8 : 4;
-            double bAllArea = bReinArea * (BReinNum + LExtentReinNum + RExtentReinNum);
-            RebarAs = (cornerReinArea * CorReinNum / 100).ToString("f2") + "," + (bAllArea / 100).ToString("f2") + "," + (hReinArea * HReinNum / 100).ToString("f2");
-            RebarRatio = ((cornerReinArea * CorReinNum + bAllArea + hReinArea * HReinNum) / double.Parse(AllArea) * 100).ToString("f3");
+            double corAllArea = cornerReinArea * CorReinNum, bAllArea = bReinArea * (BReinNum + LExtentReinNum + RExtentReinNum), hAllArea = hReinArea * HReinNum;
+            RebarAs = (corAllArea / 100).ToString("f2") + "," + (bAllArea / 100).ToString("f2") + "," + (hAllArea / 100).ToString("f2");
+            RebarRatio = ((corAllArea + bAllArea + hAllArea) / double.Parse(AllArea) * 100).ToString("f3");
 
             GetStiInfo();
         }
