@@ -33,31 +33,36 @@ namespace GuiDB
                 fileStream = File.Create(SavePath);
             }
             BinaryWriter binaryWriter = new BinaryWriter(fileStream);
-            binaryWriter.Write(Ver);
-
-            binaryWriter.Write(CalPath);
-            binaryWriter.Write(Con);
-            binaryWriter.Write(Rebar);
-
-            binaryWriter.Write(Tops.Count);
-            foreach (var top in Tops)
+            try
             {
-                top.DataSave(binaryWriter);
-            }
+                binaryWriter.Write(Ver);
 
-            binaryWriter.Write(Bots.Count);
-            foreach (var bot in Bots)
+                binaryWriter.Write(CalPath);
+                binaryWriter.Write(Con);
+                binaryWriter.Write(Rebar);
+
+                binaryWriter.Write(Tops.Count);
+                foreach (var top in Tops)
+                {
+                    top.DataSave(binaryWriter);
+                }
+
+                binaryWriter.Write(Bots.Count);
+                foreach (var bot in Bots)
+                {
+                    bot.DataSave(binaryWriter);
+                }
+
+                binaryWriter.Write(CalTexts.Count);
+                foreach (var text in CalTexts)
+                {
+                    text.DataSave(binaryWriter);
+                }
+            }
+            finally
             {
-                bot.DataSave(binaryWriter);
+                fileStream.Close();
             }
-
-            binaryWriter.Write(CalTexts.Count);
-            foreach (var text in CalTexts)
-            {
-                text.DataSave(binaryWriter);
-            }
-
-            fileStream.Close();
         }
 
         public SlabCal(string path)
