@@ -12,13 +12,13 @@ namespace GuiStructural
         /// <returns></returns>
         public static double Es(string Rebar)
         {
-            if (Rebar == "HPB300")
+            if (Rebar == "HPB300" || Rebar == "HPB235")
             {
-                return 2.1e6;
+                return 2.1e5;
             }
             else if (Rebar == "HRB335" || Rebar == "HRB400" || Rebar == "HRB500")
             {
-                return 2.0e6;
+                return 2.0e5;
             }
             else
                 return 0;
@@ -199,6 +199,10 @@ namespace GuiStructural
         {
             string[] Strs = Con.Split(new char[] { 'C' }, StringSplitOptions.RemoveEmptyEntries);
             int fcu = int.Parse(Strs[0]);
+            if (fcu > 50 && fcu < 80 && fcu % 10 == 5)
+            {
+                return (ksib("C" + (fcu - 5), Rebar) + ksib("C" + (fcu + 5), Rebar)) / 2;
+            }
             if (fcu <= 50)
             {
                 if (Rebar == "HPB300")
