@@ -23,17 +23,27 @@ namespace CyvaZa
                     for (int i = 0; i < PolygonPts.Count - 1; i++)
                     {
                         DbLine l = new DbLine(PolygonPts[i], PolygonPts[i + 1]);
-                        DbPt joint = GMath.LineSegmentArcCross(l, line);
+                        DbPt joint = null, joint2 = null;
+                        GMath.LineSegmentArcCross(l, line, out joint, out joint2);
                         if (joint != null)
                         {
                             CrossPts.Add(joint);
                         }
+                        if (joint2 != null)
+                        {
+                            CrossPts.Add(joint2);
+                        }
                     }
                     DbLine l1 = new DbLine(PolygonPts.Last(), PolygonPts[0]);
-                    DbPt joint1 = GMath.LineSegmentArcCross(l1, line);
+                    DbPt joint1 = null, joint12 = null;
+                    GMath.LineSegmentArcCross(l1, line, out joint1, out joint12);
                     if (joint1 != null)
                     {
                         CrossPts.Add(joint1);
+                    }
+                    if (joint12 != null)
+                    {
+                        CrossPts.Add(joint12);
                     }
                     if (CrossPts.Count > 0)
                     {
@@ -101,6 +111,11 @@ namespace CyvaZa
                                 linesDash.Add(l3);
                             }
                         }
+                    }
+                    else
+                    {
+                        line.penIndex = 5;
+                        linesDash.Add(line);
                     }
                 }
             }
