@@ -114,7 +114,8 @@ namespace SyteNix
                         if (GMath.IfOverlap(ptsi[0], totalPts[totalPts.Count - 1], 5))
                         {
                             ptsi.RemoveAt(0);
-                            allOnLinePts[allOnLinePts.Count - 1].Add(ptsi[0]);
+                            if (ptsi.Count > 0)
+                                allOnLinePts[allOnLinePts.Count - 1].Add(ptsi[0]);
                             if (ptsi.Count > 1)
                             {
                                 for (int m = 1; m < ptsi.Count - 1; m++)
@@ -348,25 +349,25 @@ namespace SyteNix
                                     belts.Add(belt);
                                 }
                             }
-                            if (p0 == 1)
+                            if (p0 == 1 && alloCrPts.Count > 0)
                             {
                                 lineArcDevO.ptSt = alloCrPts[0];
                                 cr0 = alloCrPts[0];
                                 alloCrPts.Remove(alloCrPts[0]);
                             }
-                            if (p1 == 1)
+                            if (p1 == 1 && alloCrPts.Count > 0)
                             {
                                 lineArcDevO.ptEnd = alloCrPts[alloCrPts.Count - 1];
                                 cr1 = alloCrPts[alloCrPts.Count - 1];
                                 alloCrPts.Remove(alloCrPts[alloCrPts.Count - 1]);
                             }
-                            if (p2 == 1)
+                            if (p2 == 1 && alliCrPts.Count > 0)
                             {
                                 lineArcDevI.ptSt = alliCrPts[0];
                                 cr2 = alliCrPts[0];
                                 alliCrPts.Remove(alliCrPts[0]);
                             }
-                            if (p3 == 1)
+                            if (p3 == 1 && alliCrPts.Count > 0)
                             {
                                 lineArcDevI.ptEnd = alliCrPts[alliCrPts.Count - 1];
                                 cr3 = alliCrPts[alliCrPts.Count - 1];
