@@ -675,7 +675,7 @@ namespace GuiDB
                                                                     foreach (var item in tRele.ReleEles)
                                                                     {
                                                                         QuavomexBeam tBeam = item as QuavomexBeam;
-                                                                        beam.GetBeamReleRein(EbDb.ActivView2D.GView.UniqueId).StReleRein = new ExtReleEle(this, true);
+                                                                        tBeam.GetBeamReleRein(EbDb.ActivView2D.GView.UniqueId).StReleRein = new ExtReleEle(this, true);
                                                                     }
 
                                                                     ReleBeams.Add(new ExtReleEle(tRele.ReleEles, true));
@@ -708,7 +708,7 @@ namespace GuiDB
                                                             foreach (var item in tRele.ReleEles)
                                                             {
                                                                 QuavomexBeam tBeam = item as QuavomexBeam;
-                                                                beam.GetBeamReleRein(EbDb.ActivView2D.GView.UniqueId).StReleRein = new ExtReleEle(this, true);
+                                                                tBeam.GetBeamReleRein(EbDb.ActivView2D.GView.UniqueId).StReleRein = new ExtReleEle(this, true);
                                                             }
                                                             ReleBeams.Add(new ExtReleEle(tRele.ReleEles, true));
 
@@ -787,7 +787,7 @@ namespace GuiDB
                                                                     foreach (var item in tRele.ReleEles)
                                                                     {
                                                                         QuavomexBeam tBeam = item as QuavomexBeam;
-                                                                        beam.GetBeamReleRein(EbDb.ActivView2D.GView.UniqueId).EndReleRein = new ExtReleEle(this, true);
+                                                                        tBeam.GetBeamReleRein(EbDb.ActivView2D.GView.UniqueId).EndReleRein = new ExtReleEle(this, true);
                                                                     }
 
                                                                     ReleBeams.Add(new ExtReleEle(tRele.ReleEles, false));
@@ -820,7 +820,7 @@ namespace GuiDB
                                                             foreach (var item in tRele.ReleEles)
                                                             {
                                                                 QuavomexBeam tBeam = item as QuavomexBeam;
-                                                                beam.GetBeamReleRein(EbDb.ActivView2D.GView.UniqueId).EndReleRein = new ExtReleEle(this, true);
+                                                                tBeam.GetBeamReleRein(EbDb.ActivView2D.GView.UniqueId).EndReleRein = new ExtReleEle(this, true);
                                                             }
                                                             ReleBeams.Add(new ExtReleEle(tRele.ReleEles, false));
 
@@ -891,6 +891,8 @@ namespace GuiDB
 
                                 }
                             }
+
+                            if (ifok) break;
                         }
                     }
                 }
@@ -1062,7 +1064,7 @@ namespace GuiDB
                                                     foreach (var item in tRele.ReleEles)
                                                     {
                                                         QuavomexBeam tBeam = item as QuavomexBeam;
-                                                        beam.GetBeamReleRein(EbDb.ActivView2D.GView.UniqueId).MidReleRein = new ExtReleEle(this, true);
+                                                        tBeam.GetBeamReleRein(EbDb.ActivView2D.GView.UniqueId).MidReleRein = new ExtReleEle(this, true);
                                                     }
 
                                                     ReleBeams.Add(new ExtReleEle(tRele.ReleEles, true));
