@@ -940,10 +940,10 @@ namespace GuiDB
                         Lines.AddRange(rn1.Lines);
                         Texts.AddRange(rn1.Texts);
                     }
-                    b1 = (int)(b1 / scale); b2 = (int)(b2 / scale); b3 = (int)(b3 / scale);
-                    h2 = (int)(h2 / scale); h1 = (int)(h1 / scale); h3 = (int)(h3 / scale);
                 }
             }
+            b1 = (int)(b1 / scale); b2 = (int)(b2 / scale); b3 = (int)(b3 / scale);
+            h2 = (int)(h2 / scale); h1 = (int)(h1 / scale); h3 = (int)(h3 / scale);
         }
         public override DbElement BackDbEle_s(double X, double Y)
         {
