@@ -98,7 +98,7 @@ namespace GuiDB
             //矫正外控点,使其按顺时针方向排列
             bool isFit = false;
             int count = 0;
-            while (!isFit)
+            while (!isFit && count < 100)
             {
                 isFit = true;
                 for (int i = 0; i < ConPts.Count; i++)
@@ -139,6 +139,8 @@ namespace GuiDB
             //第2条线段
             flLine = GMath.LineOffset(new DbLine(ConPts[2], ConPts[3], 9), true, 17.5 * scale); flLine.penIndex = 26;
             this.Lines.Add(flLine);
+            DbPt midPt = new DbPt((ConPts[0].X + ConPts[1].X + ConPts[2].X + ConPts[3].X) / 4, (ConPts[0].Y + ConPts[1].Y + ConPts[2].Y + ConPts[3].Y) / 4);
+            this.EleArea = new DbEleArea(midPt, (int)(GMath.Distance(midPt, ConPts[0]) + 20*scale));
             //剖断线绘制，分成两种状况
             if (leftCutVis && rightCutVis)      //左右剖断都存在时，就会有两个与拐角相连的剖线存在
             {
@@ -295,8 +297,6 @@ namespace GuiDB
                             this.Lines.Add(arc1);
                             this.Lines.Add(arc2);
                         }
-                        DbPt midPt = new DbPt((ConPts[0].X + ConPts[1].X + ConPts[2].X + ConPts[3].X) / 4, (ConPts[0].Y + ConPts[1].Y + ConPts[2].Y + ConPts[3].Y) / 4);
-                        this.EleArea = new DbEleArea(midPt, (int)(GMath.Distance(midPt, ConPts[0]) + 20*scale));
                     }
                 }
             }           
