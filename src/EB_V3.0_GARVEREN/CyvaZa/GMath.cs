@@ -994,8 +994,10 @@ namespace CyvaZa
                 {
                     return null;
                 }
-                var l2 = new DbLine(O, pt);
-                return LineArcCross(l2, line);
+                var r = Distance(O, line.ptSt);
+                var d = Distance(O, pt);
+                var foot = new DbPt(O.X + (pt.X - O.X) * r / d, O.Y + (pt.Y - O.Y) * r / d);
+                return IfOnArc(line, foot, 0.01) ? foot : LineArcCross(new DbLine(O, pt), line);
             }
             else
             {
