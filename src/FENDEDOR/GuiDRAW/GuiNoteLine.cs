@@ -11,7 +11,7 @@ namespace GuiDB
         int distL = 0;
 
         [System.ComponentModel.Category("几何数据"), System.ComponentModel.DisplayName("文字定位:"), System.ComponentModel.Description("文字中心距离注释线起点的长度"), System.ComponentModel.ReadOnly(false)]
-        public int DistL { get => distL; set { distL = value; Activate(); } }
+        public int DistL { get => distL; set { distL = value; ConPts[2] = CyvaZa.GMath.GetPtOnLine(new DbLine(ConPts[0], ConPts[1], 9), true, value); Activate(); } }
 
         public GuiNoteLine()
         {
