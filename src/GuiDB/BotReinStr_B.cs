@@ -185,7 +185,7 @@ namespace GuiDB
             }
 
 
-            if (showLead && LeadPt != null)
+            if (showLead && LeadPt != null && Texts.Count > 0)
             {
                 Circles.Add(new DbCircle(LeadPt, 100, 36, true));
                 Lines.Add(new DbLine(LeadPt, Texts[0].TextRec.Line_U.ptMid, 6));
