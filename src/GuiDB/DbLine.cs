@@ -268,8 +268,8 @@ namespace GuiDB
         public void Draw(System.Drawing.Graphics graphics,List<System.Drawing.Pen> GPen)
         {
             if (!ifArc)
-                graphics.DrawLine(GPens[penIndex].Last<System.Drawing.Pen>(), (float)this.ptSt.X, (float)(0 - this.ptSt.Y), (float)(this.ptEnd.X), (float)(0 - this.ptEnd.Y));
-            else graphics.DrawArc(GPens[penIndex].Last<System.Drawing.Pen>(), this.Rec, (float)this.stAng, (float)this.toAng);
+                graphics.DrawLine(GPen.Last<System.Drawing.Pen>(), (float)this.ptSt.X, (float)(0 - this.ptSt.Y), (float)(this.ptEnd.X), (float)(0 - this.ptEnd.Y));
+            else graphics.DrawArc(GPen.Last<System.Drawing.Pen>(), this.Rec, (float)this.stAng, (float)this.toAng);
         }
         public static void StaticSet(List<List<System.Drawing.Pen>> gPens,List<List<System.Drawing.Pen>> rgPens)
         {
