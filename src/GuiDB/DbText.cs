@@ -84,6 +84,8 @@ namespace GuiDB
             dbText.TextRec = this.TextRec.EleCopy();
             dbText.IsEnabled = this.IsEnabled;
             dbText.Tag = this.Tag;
+            dbText.IfShx = this.IfShx;
+            dbText.GPath = this.GPath == null ? null : (GraphicsPath)this.GPath.Clone();
             return dbText;
         }
 
