@@ -424,6 +424,8 @@ namespace GuiDB
                 backEle.ConPts.Add(ptCross);
             }
             backEle.Radius = this.Radius;
+            backEle.textStr = this.textStr;
+            backEle.douPre = this.douPre;
             backEle.SeizeDim = this.SeizeDim;
             backEle.StretchDim = this.StretchDim;
             backEle.OffsetDim = this.OffsetDim;
@@ -446,6 +448,8 @@ namespace GuiDB
             DbPt ptCross = this.ConPts[4].Rotate(pt, ang);
             var backEle = new GuiDimArc(ptCenter, ptMod, ptFix, ptText, this.SeizeDim, this.StretchDim, this.OffsetDim, 1);
             backEle.ConPts.Add(ptCross);
+            backEle.textStr = this.textStr;
+            backEle.douPre = this.douPre;
             backEle.Radius = this.Radius;
             backEle.SeizeDim = this.SeizeDim;
             backEle.StretchDim = this.StretchDim;
@@ -468,6 +472,8 @@ namespace GuiDB
             DbPt ptCross = this.ConPts[4].Mirror(line);
             var backEle = new GuiDimArc(ptCenter, ptMod, ptFix, ptText, this.SeizeDim, this.StretchDim, this.OffsetDim, 1);
             backEle.ConPts.Add(ptCross);
+            backEle.textStr = this.textStr;
+            backEle.douPre = this.douPre;
             backEle.Radius = this.Radius;
             backEle.SeizeDim = this.SeizeDim;
             backEle.StretchDim = this.StretchDim;
