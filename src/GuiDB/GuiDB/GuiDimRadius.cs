@@ -335,7 +335,9 @@ namespace GuiDB
                 npt2 = ConPts[1];
                 npt3 = ConPts[2];
             }
-            var backEle = new GuiDimRadius(npt1, npt2, npt3);
+            var backEle = new GuiDimRadius(npt1, npt2, npt3, this.Scale);
+            backEle.textStr = this.textStr;
+            backEle.douPre = this.douPre;
             backEle.TextScaleIndex = this.TextScaleIndex;
             backEle.Activate();
             return backEle;
@@ -351,7 +353,9 @@ namespace GuiDB
             DbPt pt1 = this.ConPts[0].Rotate(pt, ang);
             DbPt pt2 = this.ConPts[1].Rotate(pt, ang);
             DbPt pt3 = this.ConPts[2].Rotate(pt, ang);
-            var backEle = new GuiDimRadius(pt1, pt2, pt3);
+            var backEle = new GuiDimRadius(pt1, pt2, pt3, this.Scale);
+            backEle.textStr = this.textStr;
+            backEle.douPre = this.douPre;
             backEle.TextScaleIndex = this.TextScaleIndex;
             backEle.Activate();
             return backEle;
@@ -366,7 +370,9 @@ namespace GuiDB
             DbPt pt0 = this.ConPts[0].Mirror(line);
             DbPt pt1 = this.ConPts[1].Mirror(line);
             DbPt pt2 = this.ConPts[2].Mirror(line);
-            var backEle = new GuiDimRadius(pt0, pt1, pt2);
+            var backEle = new GuiDimRadius(pt0, pt1, pt2, this.Scale);
+            backEle.textStr = this.textStr;
+            backEle.douPre = this.douPre;
             backEle.TextScaleIndex = this.TextScaleIndex;
             backEle.Activate();
             return backEle;
