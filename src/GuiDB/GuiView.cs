@@ -2389,7 +2389,8 @@ namespace GuiDB
                 }
                 foreach (GuiDetail ele in GFloor.GDetails)
                 {
-                    ele.IfShow = false;
+                    if (typeName != "GuiDetail")
+                        ele.IfShow = false;
                 }
                 foreach (GuiRela ele in GRelaElements)
                 {
@@ -3286,7 +3287,7 @@ namespace GuiDB
         {
             foreach (DbElement ele in GElements)
             {
-                if (ele is UserTag)
+                if (!ele.ifBeDel && ele is UserTag)
                 {
                     if (CyvaZa.GMath.IfOverlap(ele.ConPts[0], pt, 1))
                     {
