@@ -260,12 +260,14 @@ namespace GuiDB
         public override DbElement BackDbEle_s(double X, double Y)
         {
             RebarNote renote = new RebarNote(this.ConPts.Select(p => p.Status == 1 ? p.Move(X, Y) : p).ToList(), textStr, sc);
+            renote.edgeOffset = this.edgeOffset; renote.ifTop = this.ifTop; renote.ifCor = this.ifCor;
             renote.Activate();
             return renote;
         }
         public override DbElement BackDbEle_r(DbPt pt, double ang)
         {
             RebarNote renote = new RebarNote(this.ConPts.Select(p => p.Rotate(pt, ang)).ToList(), textStr, sc);
+            renote.edgeOffset = this.edgeOffset; renote.ifTop = this.ifTop; renote.ifCor = this.ifCor;
             renote.Activate();
             return renote;
         }
@@ -273,6 +275,7 @@ namespace GuiDB
         public override DbElement BackDbEle_m(DbLine line)
         {     
             RebarNote renote = new RebarNote(this.ConPts.Select(p => p.Mirror(line)).ToList(), textStr, sc);
+            renote.edgeOffset = this.edgeOffset; renote.ifTop = this.ifTop; renote.ifCor = this.ifCor;
             renote.Activate();
             return renote;
         }
