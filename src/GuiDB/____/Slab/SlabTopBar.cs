@@ -383,11 +383,11 @@ namespace GuiDB
                 }
                 else if (this.Texts[i].Tag == 1)
                 {
-                    leftLength = int.Parse(this.Texts[i].TextStr);
+                    if (int.TryParse(this.Texts[i].TextStr, out int GetLeftLen)) leftLength = GetLeftLen;
                 }
                 else if (this.Texts[i].Tag == 2)
                 {
-                    rightLength = int.Parse(this.Texts[i].TextStr);
+                    if (int.TryParse(this.Texts[i].TextStr, out int GetRightLen)) rightLength = GetRightLen;
                 }
             }
             this.Activate();
