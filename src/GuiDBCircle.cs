@@ -129,8 +129,16 @@ namespace GuiDB
         public DbCircle Move(double mX, double mY)
         {
             DbCircle temEle = new DbCircle();
+            temEle.penIndex = penIndex;
+            temEle.pIndex = pIndex;
+            temEle.IfFill = IfFill;
             temEle.CPt = CPt.Move(mX, mY);
             temEle.Dia = Dia;
+            temEle.IfEll = IfEll;
+            temEle.CPt1 = CPt1.Move(mX, mY);
+            temEle.CPt2 = CPt2.Move(mX, mY);
+            temEle.Rad = Rad;
+            temEle.Ang = Ang;
             temEle.Rec = new RectangleF(Rec.X + (float)mX, Rec.Y - (float)mY, Rec.Width, Rec.Height);
             return temEle;
         }
