@@ -287,7 +287,7 @@ namespace GuiDB
             {
                 strs.Add(it.TextStr);
             }
-            SubReinStr_B dbEle = new SubReinStr_B(strs, pt0, Ang, DoubleParams[0].Value, DoubleParams[1].Value, DoubleParams[2].Value, ViewSc);
+            SubReinStr_B dbEle = new SubReinStr_B(strs, pt0, Ang - ang * 180 / System.Math.PI, DoubleParams[0].Value, DoubleParams[1].Value, DoubleParams[2].Value, ViewSc);
             dbEle.Activate();
             return dbEle;
         }
