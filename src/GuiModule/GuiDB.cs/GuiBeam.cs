@@ -959,6 +959,8 @@ namespace GuiDB
                     this.beamLines.Add(gl2);
                     this.beamLines.Add(gl1);
                 }
+                Lines.Add(GMath.ArcOffset(axisLine, true, BeamType.B / 2));
+                Lines.Add(GMath.ArcOffset(axisLine, false, BeamType.B / 2));
                 EleArea = new DbEleArea(
                    ConPts[2],
                     Math.Max((int)GMath.Distance(ConPts[2], ConPts[0]),
