@@ -187,7 +187,7 @@ namespace GuiDB
                 this.Texts[i].CalOutRec(DbElement.graphics_font, this.TextScaleIndex);
             }
 
-            DbPt pt2 = new DbPt(this.ConPts[1].X, this.Texts[this.Texts.Count - 1].Pt.Y);
+            DbPt pt2 = new DbPt(this.ConPts[1].X, this.Texts.Count > 0 ? this.Texts[this.Texts.Count - 1].Pt.Y : this.ConPts[0].Y);
             DbLine tmpLine2 = new DbLine(this.ConPts[0], pt2);
             this.EleArea = new DbEleArea(tmpLine2.ptMid, (int)(tmpLine2.GetLong() / 2));
         }
@@ -196,7 +196,9 @@ namespace GuiDB
         {
             DbPt pt1 = ConPts[0].Status == 1 ? ConPts[0].Move(X, Y) : ConPts[0];
             DbPt pt2 = ConPts[1].Status == 1 ? ConPts[1].Move(X, 0) : ConPts[1];
-            Mtext mtext = new Mtext(pt1, pt2, this.Paragraphs, -1);
+            Mtext mtext = new Mtext(pt1, pt2, new List<string>(this.Paragraphs), -1);
+            mtext.TextScaleIndex = this.TextScaleIndex;
+            mtext.TextSize = this.TextSize;
             mtext.Activate();
             return mtext;
         }
@@ -205,7 +207,9 @@ namespace GuiDB
         {
             DbPt pt1 = ConPts[0].Rotate(pt, 0);
             DbPt pt2 = ConPts[1].Rotate(pt, 0);
-            Mtext mtext = new Mtext(pt1, pt2, this.Paragraphs, -1);
+            Mtext mtext = new Mtext(pt1, pt2, new List<string>(this.Paragraphs), -1);
+            mtext.TextScaleIndex = this.TextScaleIndex;
+            mtext.TextSize = this.TextSize;
             mtext.Activate();
             return mtext;
         }
@@ -214,7 +218,9 @@ namespace GuiDB
         {
             DbPt pt1 = ConPts[0].Mirror(line);
             DbPt pt2 = ConPts[1].Mirror(line);
-            Mtext mtext = new Mtext(pt1, pt2, this.Paragraphs, -1);
+            Mtext mtext = new Mtext(pt1, pt2, new List<string>(this.Paragraphs), -1);
+            mtext.TextScaleIndex = this.TextScaleIndex;
+            mtext.TextSize = this.TextSize;
             mtext.Activate();
             return mtext;
         }
