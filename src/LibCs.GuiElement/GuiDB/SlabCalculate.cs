@@ -82,6 +82,9 @@ namespace GuiDB
         {
             SlabCalText ele = new SlabCalText();
             this.PubCopy(ele);
+            ele.TypeIndex = this.TypeIndex;
+            ele.HorAlign = this.HorAlign;
+            ele.VerAlign = this.VerAlign;
             if (changeUid)
             {
                 ele.UniqueId = Guid.NewGuid().ToString();
@@ -93,7 +96,7 @@ namespace GuiDB
         public override DbElement BackDbEle_s(double X, double Y)
         {
             DbPt pt = this.ConPts[0].Status == 1 ? this.ConPts[0].Move(X, Y) : this.ConPts[0];
-            SlabCalText ele = new SlabCalText(this.Texts[0].TextStr, pt, this.Ang, this.TypeIndex, this.HorAlign, this.VerAlign);
+            SlabCalText ele = new SlabCalText(this.Texts.Count > 0 ? this.Texts[0].TextStr : " ", pt, this.Ang, this.TypeIndex, this.HorAlign, this.VerAlign);
             ele.Activate();
             return ele;
         }
@@ -101,7 +104,7 @@ namespace GuiDB
         public override DbElement BackDbEle_r(DbPt pt, double ang)
         {
             DbPt tmp = this.ConPts[0].Rotate(pt, ang);
-            SlabCalText ele = new SlabCalText(this.Texts[0].TextStr, tmp, ang * 180 / Math.PI, this.TypeIndex, this.HorAlign, this.VerAlign);
+            SlabCalText ele = new SlabCalText(this.Texts.Count > 0 ? this.Texts[0].TextStr : " ", tmp, this.Ang + ang * 180 / Math.PI, this.TypeIndex, this.HorAlign, this.VerAlign);
             ele.Activate();
             return ele;
         }
@@ -109,7 +112,7 @@ namespace GuiDB
         public override DbElement BackDbEle_m(DbLine line)
         {
             DbPt tmp = this.ConPts[0].Mirror(line);
-            SlabCalText ele = new SlabCalText(this.Texts[0].TextStr, tmp, -this.Ang * 180 / Math.PI, this.TypeIndex, this.HorAlign, this.VerAlign);
+            SlabCalText ele = new SlabCalText(this.Texts.Count > 0 ? this.Texts[0].TextStr : " ", tmp, -this.Ang, this.TypeIndex, this.HorAlign, this.VerAlign);
             ele.Activate();
             return ele;
         }
