@@ -51,6 +51,10 @@ namespace GuiDB
 				if (EleSeleFilters[i].IfSame(EleFilter))
 				{
 					EleSeleFilters.RemoveAt(i);
+					if (EleSeleFilters.Count == 0)
+					{
+						IfFilter = false;
+					}
 					return;
 				}
 			}
