@@ -50,6 +50,15 @@ namespace SyteNix
                     //算找到比较bracket1和bracket2的平面方程高度
                     List<double> planeEquation1 = GMath.GetPlaneEquation(reg);
                     List<double> planeEquation2 = GMath.GetPlaneEquation(regT);
+                    if (Math.Abs(planeEquation1[0] - planeEquation2[0]) < 1e-9 && Math.Abs(planeEquation1[1] - planeEquation2[1]) < 1e-9)
+                    {
+                        //两平面平行或重合，没有交线，按高度比较整个重叠区域
+                        if (-(planeEquation1[3] - planeEquation2[3]) > -1e-6)
+                        {
+                            regCutList.Add(regOver);
+                        }
+                        return;
+                    }
                     DbPt pt1, pt2;
                     if (Math.Abs(planeEquation1[1] - planeEquation2[1]) < 1e-9)
                     {
