@@ -198,7 +198,7 @@ namespace GuiDB
                 }
                 else if (yLen < 20.0)
                 {
-                    Lines.Add(new DbLine(ConPts[0].Move(0.0, -xLen), ConPts[0].Move(0.0, xLen), 26));
+                    Lines.Add(new DbLine(ConPts[0].Move(-xLen, 0.0), ConPts[0].Move(xLen, 0.0), 26));
                 }
                 //避免重叠
                 else
