@@ -119,7 +119,7 @@ namespace GuiDB
 			//图元拖动产生的变化处理定义
 			DbPt A = ConPts[0].Status == 1 ? ConPts[0].Move(X, Y) : ConPts[0];
 
-			test ele = new test(A, IntParams[0].Value, IntParams[1].Value);
+			test4 ele = new test4(A, IntParams[0].Value, IntParams[1].Value);
 			ele.Activate();//图元根据关联参数初始化
 
 			return ele;
@@ -129,7 +129,7 @@ namespace GuiDB
 		{
 			DbPt ptA1 = ConPts[0].Rotate(pt, ang);
 
-			test ele = new test(ptA1, IntParams[0].Value, IntParams[1].Value);
+			test4 ele = new test4(ptA1, IntParams[0].Value, IntParams[1].Value);
 			ele.Activate();//图元根据关联参数初始化
 
 			return ele;
@@ -139,7 +139,7 @@ namespace GuiDB
 		{
 			DbPt ptA1 = ConPts[0].Mirror(line);
 
-			test ele = new test(ptA1, IntParams[0].Value, IntParams[1].Value);
+			test4 ele = new test4(ptA1, IntParams[0].Value, IntParams[1].Value);
 			ele.Activate();//图元根据关联参数初始化
 
 			return ele;
