@@ -455,7 +455,7 @@ namespace GuiDB
                         }
                         else
                         {
-                            ConPts[3] = ConPts[0];
+                            ConPts[3] = new DbPt(ConPts[0].X, ConPts[0].Y);
                         }
                     }
                     else
@@ -478,7 +478,7 @@ namespace GuiDB
                         }
                         else
                         {
-                            ConPts[3] = ConPts[0];
+                            ConPts[3] = new DbPt(ConPts[0].X, ConPts[0].Y);
                         }
                     }
                 }
@@ -497,7 +497,7 @@ namespace GuiDB
                     }
                     else
                     {
-                        ConPts[3] = ConPts[0];
+                        ConPts[3] = new DbPt(ConPts[0].X, ConPts[0].Y);
                     }
                 }
 
@@ -538,7 +538,7 @@ namespace GuiDB
                         }
                         else
                         {
-                            ConPts[4] = ConPts[1];
+                            ConPts[4] = new DbPt(ConPts[1].X, ConPts[1].Y);
                         }
                     }
                     else
@@ -561,7 +561,7 @@ namespace GuiDB
                         }
                         else
                         {
-                            ConPts[4] = ConPts[1];
+                            ConPts[4] = new DbPt(ConPts[1].X, ConPts[1].Y);
                         }
                     }
                 }
@@ -579,7 +579,7 @@ namespace GuiDB
                     }
                     else
                     {
-                        ConPts[4] = ConPts[1];
+                        ConPts[4] = new DbPt(ConPts[1].X, ConPts[1].Y);
                     }
                 }
 
