@@ -816,7 +816,7 @@ namespace GuiDB
                 {
                     if ((i-2) % 3 == 0)
                     {
-                        if (i + 2 < lineNums)
+                        if (i + 1 < lineNums)
                         {
                             DbPt upp3 = GMath.GetPtOnLine(leftLine, true, (i + 1) * spacing);//下一根
                             DbPt downp3 = GMath.GetPtOnLine(rightLine, true, (i + 1) * spacing);
@@ -1081,7 +1081,7 @@ namespace GuiDB
                 {
                     if ((i - 2) % 3 == 0)
                     {
-                        if (i + 2 < lineNums)
+                        if (i + 1 < lineNums)
                         {
                             DbPt upp3 = GMath.GetPtOnLine(LineLeft, true, (i + 1) * spacing);//下一根
                             DbPt downp3 = GMath.GetPtOnLine(LineRight, true, (i + 1) * spacing);
@@ -1101,7 +1101,7 @@ namespace GuiDB
                             Lines.AddRange(ex.Lines);
                             hStiNum += 2;
                             HDis.Add(proThick + stiDia + CorDia + i * stiSpcaing + (i - 1) * hDia - stiDia / 2);//头部
-                            HDis.Add(proThick + stiDia + CorDia + (i + 2) * stiSpcaing + (i + 2) * hDia + stiDia / 2);
+                            HDis.Add(proThick + stiDia + CorDia + (i + 1) * stiSpcaing + (i + 1) * hDia + stiDia / 2);
                         }
                         else
                         {
