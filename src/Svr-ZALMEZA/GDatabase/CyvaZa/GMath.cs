@@ -1033,14 +1033,14 @@ namespace CyvaZa
             double Angle = GMath.LineAzimuth(line.ptSt, line.ptEnd);
             if (bl)
             {
-                DbPt pt1 = new DbPt(line.ptSt.X - dist * Math.Cos(Angle), line.ptSt.Y - dist * Math.Sin(Angle));
-                DbPt pt2 = new DbPt(line.ptEnd.X - dist * Math.Cos(Angle), line.ptEnd.Y - dist * Math.Sin(Angle));
+                DbPt pt1 = new DbPt(line.ptSt.X - dist * Math.Cos(Angle - Math.PI / 2.0), line.ptSt.Y - dist * Math.Sin(Angle - Math.PI / 2.0));
+                DbPt pt2 = new DbPt(line.ptEnd.X - dist * Math.Cos(Angle - Math.PI / 2.0), line.ptEnd.Y - dist * Math.Sin(Angle - Math.PI / 2.0));
                 return new DbLine(pt1, pt2, line.penIndex);
             }
             else
             {
-                DbPt pt1 = new DbPt(line.ptSt.X + dist * Math.Cos(Angle), line.ptSt.Y + dist * Math.Sin(Angle));
-                DbPt pt2 = new DbPt(line.ptEnd.X + dist * Math.Cos(Angle), line.ptEnd.Y + dist * Math.Sin(Angle));
+                DbPt pt1 = new DbPt(line.ptSt.X + dist * Math.Cos(Angle - Math.PI / 2.0), line.ptSt.Y + dist * Math.Sin(Angle - Math.PI / 2.0));
+                DbPt pt2 = new DbPt(line.ptEnd.X + dist * Math.Cos(Angle - Math.PI / 2.0), line.ptEnd.Y + dist * Math.Sin(Angle - Math.PI / 2.0));
                 return new DbLine(pt1, pt2, line.penIndex);
             }
 
