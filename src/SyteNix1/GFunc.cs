@@ -297,7 +297,7 @@ namespace SyteNix
             {
                 string[] frMe = stllSti[0].Split(new char[] { '!', '$', '_', '#', '@', '/' }, System.StringSplitOptions.RemoveEmptyEntries);
                 string[] seMe = stllSti[1].Split(new char[] { '!', '$', '_', '#', '@' }, System.StringSplitOptions.RemoveEmptyEntries);
-                if (frMe.Length == 1 || seMe.Length == 0)
+                if (frMe.Length < 2 || seMe.Length < 2)
                     tb.StiStr = "xxxx";
                 else
                 {
