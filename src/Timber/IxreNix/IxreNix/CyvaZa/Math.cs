@@ -380,18 +380,30 @@ namespace CyvaZa
                     for (int i = 0; i < PolygonPts.Count - 1; i++)
                     {
                         IxreNix.DbLine lineEdge = new IxreNix.DbLine(PolygonPts[i], PolygonPts[i + 1], 9);
-                        IxreNix.DbPt pt1 = GMath.LineSegmentArcCross(lineEdge, line);
+                        IxreNix.DbPt pt1 = null;
+                        IxreNix.DbPt ptB = null;
+                        GMath.LineSegmentArcCross(lineEdge, line, out pt1, out ptB);
                         if (pt1 != null)
                         {
                             if (GMath.IfOverlap(pt1, line.ptSt, 0.01) == false && GMath.IfOverlap(pt1, line.ptEnd, 0.01) == false) pts.Add(pt1);
                         }
+                        if (ptB != null)
+                        {
+                            if (GMath.IfOverlap(ptB, line.ptSt, 0.01) == false && GMath.IfOverlap(ptB, line.ptEnd, 0.01) == false) pts.Add(ptB);
+                        }
 
                     }
-                    IxreNix.DbPt pt2 = GMath.LineSegmentArcCross(new IxreNix.DbLine(PolygonPts.Last(), PolygonPts[0], 9), line);
+                    IxreNix.DbPt pt2 = null;
+                    IxreNix.DbPt pt3 = null;
+                    GMath.LineSegmentArcCross(new IxreNix.DbLine(PolygonPts.Last(), PolygonPts[0], 9), line, out pt2, out pt3);
 
                     if (pt2 != null)
                     {
                         if (GMath.IfOverlap(pt2, line.ptSt, 0.01) == false && GMath.IfOverlap(pt2, line.ptEnd, 0.01) == false) pts.Add(pt2);
+                    }
+                    if (pt3 != null)
+                    {
+                        if (GMath.IfOverlap(pt3, line.ptSt, 0.01) == false && GMath.IfOverlap(pt3, line.ptEnd, 0.01) == false) pts.Add(pt3);
                     }
                     if (pts.Count > 0)
                     {
