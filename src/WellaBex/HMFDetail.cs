@@ -1417,6 +1417,7 @@ namespace GuiDB
             DbPt tempPt = ConPts[0].Rotate(pt, ang);
 
             DbElement newEle = EleCopy(true);
+            ((PolyColumnDetail)newEle).ifBack = true;
             newEle.ConPts[0] = tempPt;
             newEle.Ang = Ang + ang * 180 / Math.PI;
             newEle.Activate();
@@ -1428,6 +1429,7 @@ namespace GuiDB
             DbPt tempPt = ConPts[0].Status == (int)DbPt.EStatus.Selected ? ConPts[0].Mirror(line) : ConPts[0];
 
             DbElement newEle = EleCopy(true);
+            ((PolyColumnDetail)newEle).ifBack = true;
             newEle.ConPts[0] = tempPt;
             newEle.Activate();
 
