@@ -191,6 +191,7 @@ namespace GuiDB
                 movePts.Add(ConPts[i].Status == 1 ? ConPts[i].Move(X, Y) : ConPts[i]);
             }
             OverhangPlate returnP = new OverhangPlate(movePts);
+            returnP.Sc = Sc;
             returnP.Activate();
             return returnP;
         }
@@ -208,6 +209,7 @@ namespace GuiDB
                 movePts.Add(ConPts[i].Rotate(pt, ang));
             }
             OverhangPlate returnP = new OverhangPlate(movePts);
+            returnP.Sc = Sc;
             returnP.Activate();
             return returnP;
         }
