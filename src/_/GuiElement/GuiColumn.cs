@@ -390,6 +390,8 @@ namespace GuiDB
                 gCol.ColumnOutPts.Add(ColumnOutPts[i].EleCopy());
             }
             //gcol
+            gCol.topFlUId = topFlUId;
+            gCol.botFlUId = botFlUId;
             gCol.topOffset = topOffset;
             gCol.botOffset = botOffset;
             gCol.nfc = nfc;
