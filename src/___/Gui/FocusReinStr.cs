@@ -794,7 +794,9 @@ namespace GuiDB
                     }
                 }
                 catch { }
-                if (!ifFind)
+                if (!ifFind && releBeams.Count == 0)
+                    this.Activate();
+                else if (!ifFind)
                 {
                     //其它区域
                     DbLine firLine = new DbLine(firPt, lastPt, 9);
@@ -1025,7 +1027,7 @@ namespace GuiDB
         }
         public override DbElement BackDbEle_s(double X, double Y)
         {
-            DbPt pt0 = (ConPts[0].Status == (int)DbPt.EStatus.Selected) ? ConPts[0].Move(X, Y) : ConPts[0];//有绑定坐标是单梁元素复制的，不应该平移
+            DbPt pt0 = (ConPts[0].Status == (int)DbPt.EStatus.Selected) ? ConPts[0].Move(X, Y) : new DbPt(ConPts[0].X, ConPts[0].Y);//有绑定坐标是单梁元素复制的，不应该平移
             List<string> vs = new List<string>();
             foreach(var tt in Texts)
             {
