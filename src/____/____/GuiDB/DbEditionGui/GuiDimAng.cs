@@ -397,6 +397,9 @@ namespace GuiDB
                 result.ConPts.Add(pt5);
             }
 
+            result.textStr = this.textStr;
+            result.douPre = this.douPre;
+
             result.SeizeDim = this.SeizeDim;
             result.StretchDim = this.StretchDim;
             result.OffsetDim = this.OffsetDim;
@@ -417,6 +420,8 @@ namespace GuiDB
 
             GuiDimAng result = new GuiDimAng(pt1, pt2, pt3, pt4, this.SeizeDim, this.StretchDim, this.OffsetDim, 1); //创建一个和自己一样的内容
             result.ConPts.Add(pt5);
+            result.textStr = this.textStr;
+            result.douPre = this.douPre;
 
             result.SeizeDim = this.SeizeDim;
             result.StretchDim = this.StretchDim;
@@ -438,6 +443,8 @@ namespace GuiDB
 
             GuiDimAng result = new GuiDimAng(pt1, pt2, pt3, pt4, this.SeizeDim, this.StretchDim, this.OffsetDim, 1); //创建一个和自己一样的内容
             result.ConPts.Add(pt5);
+            result.textStr = this.textStr;
+            result.douPre = this.douPre;
 
             result.SeizeDim = this.SeizeDim;
             result.StretchDim = this.StretchDim;
