@@ -411,6 +411,7 @@ namespace GuiDB
 				list.Add(item);
 			}
 			GuiPlate guiPlate = new GuiPlate(PlateType, list, offset, ifHole, slope, flUId);
+			guiPlate.ifObli = ifObli;
 			guiPlate.Activate();
 			return guiPlate;
 		}
