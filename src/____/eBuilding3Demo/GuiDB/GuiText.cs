@@ -161,6 +161,7 @@ namespace GuiDB
 		{
 			DbPt dbPt = (ConPts[0].Status == 1) ? ConPts[0].Move(X, Y) : ConPts[0];
 			GuiText guiText = new GuiText(textStr, dbPt, Ang, TypeIndex, (int)horAlign, (int)verAlign);
+			guiText.colorIndex = colorIndex;
 			guiText.Activate();
 			return guiText;
 		}
@@ -169,6 +170,7 @@ namespace GuiDB
 		{
 			DbPt ptRoot = ConPts[0].Rotate(pt, ang);
 			GuiText guiText = new GuiText(textStr, ptRoot, Ang + ang * 180.0 / Math.PI, TypeIndex, (int)horAlign, (int)verAlign);
+			guiText.colorIndex = colorIndex;
 			guiText.Activate();
 			return guiText;
 		}
@@ -177,6 +179,7 @@ namespace GuiDB
 		{
 			DbPt ptRoot = ConPts[0].Mirror(line);
 			GuiText guiText = new GuiText(textStr, ptRoot, 0.0 - Ang, TypeIndex, (int)horAlign, (int)verAlign);
+			guiText.colorIndex = colorIndex;
 			guiText.Activate();
 			return guiText;
 		}
