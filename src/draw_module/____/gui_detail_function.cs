@@ -379,6 +379,7 @@ namespace SyteNix
                 orgLines.Clear();
                 orgLines.AddRange(sLines);
             }
+            sLines = orgLines;
 
             secUnit.Lines.Clear();
 
@@ -413,6 +414,7 @@ namespace SyteNix
                     }
                     if (chaijieOrNew) break;
                 }
+                if (!chaijieOrNew) secUnit.Lines.AddRange(sLines);
             }
             else
             {
