@@ -117,7 +117,7 @@ namespace GuiDB
                 this.ConPts[0].Move(X, Y) :
                 this.ConPts[0];
 
-            var test = new test(pt, this.IntParams[0].Value, this.IntParams[1].Value);
+            var test = new test2(pt, this.IntParams[0].Value, this.IntParams[1].Value);
             test.Activate();
             return test;
         }
@@ -126,7 +126,7 @@ namespace GuiDB
         {
             DbPt newPt = this.ConPts[0].Rotate(pt, ang);
 
-            var test = new test(newPt, this.IntParams[0].Value, this.IntParams[1].Value);
+            var test = new test2(newPt, this.IntParams[0].Value, this.IntParams[1].Value);
             test.Activate();
             return test;
         }
@@ -135,7 +135,7 @@ namespace GuiDB
         {
             DbPt newPt = this.ConPts[0].Mirror(line);
 
-            var test = new test(newPt, this.IntParams[0].Value, this.IntParams[1].Value);
+            var test = new test2(newPt, this.IntParams[0].Value, this.IntParams[1].Value);
             test.Activate();
             return test;
         }
