@@ -190,6 +190,8 @@ namespace GuiDB
 
                     foreach (DbCircle tdc in dcList)
                     {
+                        tempIpts.Clear();
+
                         foreach (DbLine dl in Lines)
                         {
                             GMath.LineSegmentCircleCross(dl, tdc, out tdpt, out tdpt2);
