@@ -483,10 +483,10 @@ namespace GuiDB
                 ConPts[i].MirrorSelf(line);
             }
             DbPt pv = new DbPt(ConPts[0].X, ConPts[0].Y);
-            ConPts[0].X = ConPts.Last().X;
-            ConPts[0].Y = ConPts.Last().Y;
-            ConPts.Last().X = pv.X;
-            ConPts.Last().Y = pv.Y;
+            ConPts[0].X = ConPts[1].X;
+            ConPts[0].Y = ConPts[1].Y;
+            ConPts[1].X = pv.X;
+            ConPts[1].Y = pv.Y;
             this.Activate();
             GFunc.CutGDetailAndOthers(EbDb, DbElement.EbDb.ActivView2D.GView.GFloor, this, true);
             GFunc.CutGDetailAndOthers(EbDb, DbElement.EbDb.ActivView2D.GView.GFloor, tempGuiDet, false);
@@ -524,10 +524,10 @@ namespace GuiDB
                 tempGuiDet.ConPts[i].MirrorSelf(line);
             }
             DbPt pv = new DbPt(tempGuiDet.ConPts[0].X, tempGuiDet.ConPts[0].Y);
-            tempGuiDet.ConPts[0].X = tempGuiDet.ConPts.Last().X;
-            tempGuiDet.ConPts[0].Y = tempGuiDet.ConPts.Last().Y;
-            tempGuiDet.ConPts.Last().X = pv.X;
-            tempGuiDet.ConPts.Last().Y = pv.Y;
+            tempGuiDet.ConPts[0].X = tempGuiDet.ConPts[1].X;
+            tempGuiDet.ConPts[0].Y = tempGuiDet.ConPts[1].Y;
+            tempGuiDet.ConPts[1].X = pv.X;
+            tempGuiDet.ConPts[1].Y = pv.Y;
             tempGuiDet.Activate();
             return tempGuiDet;
         }
