@@ -311,6 +311,8 @@ namespace GuiDB
                 ele.wallLines.Add( wallLines[i].EleCopy() as DbLine);
             }
             ele.ifArc = this.ifArc;
+            ele.topFlUId = topFlUId;
+            ele.botFlUId = botFlUId;
             ele.topStOffset = topStOffset;
             ele.topEndOffset = topEndOffset;
             ele.botStOffset = botStOffset;
@@ -638,7 +640,7 @@ namespace GuiDB
                         if (WallType.IfSame(wall.WallType))
                         {
                             //重合墙能关联
-                            if (topStOffset == wall.topStOffset && topEndOffset == wall.topEndOffset)
+                            if (IfLoseLev || (topStOffset == wall.topStOffset && topEndOffset == wall.topEndOffset))
                             {
                                 if ((
                                 GMath.IfOverlap(axisLine.ptSt, wall.axisLine_cal.ptSt, 6)
