@@ -164,7 +164,7 @@ namespace GuiDB
             {
                 textStr.Add(dbText.TextStr);
             }
-            CalReinStr_B returnOb = new CalReinStr_B(textStr, tempPt, Ang, ViewSc);
+            CalReinStr_B returnOb = new CalReinStr_B(textStr, tempPt, Ang - ang * 180 / Math.PI, ViewSc);
             returnOb.Activate();
             return returnOb;
         }
