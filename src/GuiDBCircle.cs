@@ -202,7 +202,7 @@ namespace GuiDB
             if (Math.Abs(Ang) < 0.01)
             {
                 if (IfFill == false)
-                    graphics.DrawArc(GPens[penIndex].Last(), Rec, 0, 360);
+                    graphics.DrawArc(GPen.Last(), Rec, 0, 360);
                 else
                 {
                     graphics.FillEllipse(GBrushs[1], Rec);
@@ -216,7 +216,7 @@ namespace GuiDB
                 curTransform.RotateAt((float)Ang, new PointF(Rec.X, Rec.Y + Rec.Height / 2));
                 graphics.Transform = curTransform;
                 if (IfFill == false)
-                    graphics.DrawArc(GPens[penIndex].Last(), Rec, 0, 360);
+                    graphics.DrawArc(GPen.Last(), Rec, 0, 360);
                 else
                     graphics.FillEllipse(GBrushs[1], Rec);
                 graphics.Transform = orgTransform;
