@@ -317,7 +317,9 @@ namespace GuiDB
                 nPt2 = ConPts[1];
                 nPt3 = ConPts[2];
             }
-            GuiDimDia newDbEle = new GuiDimDia(nPt1, nPt2, nPt3);
+            GuiDimDia newDbEle = new GuiDimDia(nPt1, nPt2, nPt3, this.Scale);
+            newDbEle.textStr = this.textStr;
+            newDbEle.douPre = this.douPre;
             newDbEle.TextScaleIndex = this.TextScaleIndex;
             newDbEle.Activate();
             return newDbEle;
@@ -328,7 +330,9 @@ namespace GuiDB
             DbPt nPt1 = ConPts[0].Rotate(pt, ang);
             DbPt nPt2 = ConPts[1].Rotate(pt, ang);
             DbPt nPt3 = ConPts[2].Rotate(pt, ang);
-            GuiDimDia newDbEle = new GuiDimDia(nPt1, nPt2, nPt3);
+            GuiDimDia newDbEle = new GuiDimDia(nPt1, nPt2, nPt3, this.Scale);
+            newDbEle.textStr = this.textStr;
+            newDbEle.douPre = this.douPre;
             newDbEle.TextScaleIndex = this.TextScaleIndex;
             newDbEle.Activate();
             return newDbEle;
@@ -339,7 +343,9 @@ namespace GuiDB
             DbPt nPt1 = ConPts[0].Mirror(line);
             DbPt nPt2 = ConPts[1].Mirror(line);
             DbPt nPt3 = ConPts[2].Mirror(line);
-            GuiDimDia newDbEle = new GuiDimDia(nPt1, nPt2, nPt3);
+            GuiDimDia newDbEle = new GuiDimDia(nPt1, nPt2, nPt3, this.Scale);
+            newDbEle.textStr = this.textStr;
+            newDbEle.douPre = this.douPre;
             newDbEle.TextScaleIndex = this.TextScaleIndex;
             newDbEle.Activate();
             return newDbEle;
