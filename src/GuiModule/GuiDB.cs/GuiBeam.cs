@@ -1402,7 +1402,7 @@ namespace GuiDB
                     {
                         if (BeamType.IfSame(beam.BeamType))
                         {
-                            if (stOffset == beam.stOffset && endOffset == beam.endOffset)
+                            if (IfLoseLev || (stOffset == beam.stOffset && endOffset == beam.endOffset))
                             {
                                 if (GMath.IfOverlap(this.axisLine.ptSt, beam.axisLine_cal.ptSt, 6)//误差先设为6mm
                                 && GMath.IfOverlap(this.axisLine.ptEnd, beam.axisLine_cal.ptEnd, 6) ||
