@@ -1022,15 +1022,15 @@ namespace GuiDB
                         Lines.AddRange(rn.Lines);
                         Texts.AddRange(rn.Texts);
                     }
-                    this.b1 = (int)(this.b1 / this.scale);
-                    this.b2 = (int)(this.b2 / this.scale);
-                    this.b3 = (int)(this.b3 / this.scale);
-
-                    this.h1 = (int)(this.h1 / this.scale);
-                    this.h2 = (int)(this.h2 / this.scale);
-                    this.h3 = (int)(this.h3 / this.scale);
                 }
             }
+            this.b1 = (int)(this.b1 / this.scale);
+            this.b2 = (int)(this.b2 / this.scale);
+            this.b3 = (int)(this.b3 / this.scale);
+
+            this.h1 = (int)(this.h1 / this.scale);
+            this.h2 = (int)(this.h2 / this.scale);
+            this.h3 = (int)(this.h3 / this.scale);
         }
 
         public override DbElement BackDbEle_s(double X, double Y)

@@ -850,13 +850,12 @@ namespace GuiDB
                         this.Lines.AddRange(rebarNote.Lines);
                         this.Texts.AddRange(rebarNote.Texts);
                     }
-
-                    b1 = (int)(b1 / scale);
-                    b2 = (int)(b2 / scale);
-                    h1 = (int)(h1 / scale);
-                    h2 = (int)(h2 / scale);
                 }
             }
+            b1 = (int)(b1 / scale);
+            b2 = (int)(b2 / scale);
+            h1 = (int)(h1 / scale);
+            h2 = (int)(h2 / scale);
         }
 
         public override DbElement BackDbEle_s(double X, double Y)

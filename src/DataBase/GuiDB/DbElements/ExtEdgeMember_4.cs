@@ -924,19 +924,18 @@ System.ComponentModel.ReadOnly(false)]
                         Lines.AddRange(rebarNote.Lines);
                         Texts.AddRange(rebarNote.Texts);
                     }
-
-                    //non_dimensional
-                    this.b1 = (int)(this.b1 / this.scale);
-                    this.b2 = (int)(this.b2 / this.scale);
-                    this.b3 = (int)(this.b3 / this.scale);
-                    this.b4 = (int)(this.b4 / this.scale);
-                    this.h3 = (int)(this.h3 / this.scale);
-                    this.h2 = (int)(this.h2 / this.scale);
-                    this.h1 = (int)(this.h1 / this.scale);
-                    this.h4 = (int)(this.h4 / this.scale);
-                    this.h5 = (int)(this.h5 / this.scale);
                 }
             }
+            //non_dimensional
+            this.b1 = (int)(this.b1 / this.scale);
+            this.b2 = (int)(this.b2 / this.scale);
+            this.b3 = (int)(this.b3 / this.scale);
+            this.b4 = (int)(this.b4 / this.scale);
+            this.h3 = (int)(this.h3 / this.scale);
+            this.h2 = (int)(this.h2 / this.scale);
+            this.h1 = (int)(this.h1 / this.scale);
+            this.h4 = (int)(this.h4 / this.scale);
+            this.h5 = (int)(this.h5 / this.scale);
         }
         #endregion
 

@@ -831,14 +831,13 @@ namespace GuiDB
                         Lines.AddRange(rN.Lines);
                         Texts.AddRange(rN.Texts);
                     }
-                    
-                    b1 = (int)(b1 / scale);
-                    b2 = (int)(b2 / scale);
-                    h2 = (int)(h2 / scale);
-                    h1 = (int)(h1 / scale);
-                    h3 = (int)(h3 / scale);
                 }
             }
+            b1 = (int)(b1 / scale);
+            b2 = (int)(b2 / scale);
+            h2 = (int)(h2 / scale);
+            h1 = (int)(h1 / scale);
+            h3 = (int)(h3 / scale);
         }
 
         /// <summary>
