@@ -65,6 +65,12 @@ namespace GuiDB
             LUPt = luPt;
             RDPt = rdPt;
             penIndex = pIndex;
+            DbPt ruPt = new DbPt(rdPt.X, luPt.Y);
+            DbPt ldPt = new DbPt(luPt.X, rdPt.Y);
+            Line_U = new DbLine(luPt.EleCopy(), ruPt.EleCopy());
+            Line_D = new DbLine(ldPt.EleCopy(), rdPt.EleCopy());
+            Line_L = new DbLine(luPt.EleCopy(), ldPt.EleCopy());
+            Line_R = new DbLine(ruPt.EleCopy(), rdPt.EleCopy());
         }
         //构造：读取数据流
         public DbRec(BinaryReader binaryReader)
