@@ -101,6 +101,17 @@ namespace GuiDB.Tests
             Assert.Equal(new[] { 200, 200, 200, 300, 200, 300 }, new[] { z.B1, z.B2, z.B3, z.H1, z.H2, z.H3 });
             Assert.Equal(new[] { "4_20" }, Notes(x));
             Assert.Equal(new[] { 300, 200, 300, 300, 200, 300 }, new[] { x.B1, x.B2, x.B3, x.H1, x.H2, x.H3 });
+
+            // hatched or lofted, the sides stay in real size
+            foreach (WallDetailType type in new[] { WallDetailType.Num1, WallDetailType.Num2 })
+            {
+                l.DeType = t.DeType = tc.DeType = z.DeType = x.DeType = type;
+                Assert.Equal(new[] { 200, 400, 400, 200 }, new[] { l.B1, l.B2, l.H1, l.H2 });
+                Assert.Equal(new[] { 200, 400, 300, 200, 300 }, new[] { t.B1, t.B2, t.H1, t.H2, t.H3 });
+                Assert.Equal(new[] { 200, 200, 200, 200, 300, 200, 300, 200, 300 }, new[] { tc.B1, tc.B2, tc.B3, tc.B4, tc.H1, tc.H2, tc.H3, tc.H4, tc.H5 });
+                Assert.Equal(new[] { 200, 200, 200, 300, 200, 300 }, new[] { z.B1, z.B2, z.B3, z.H1, z.H2, z.H3 });
+                Assert.Equal(new[] { 300, 200, 300, 300, 200, 300 }, new[] { x.B1, x.B2, x.B3, x.H1, x.H2, x.H3 });
+            }
         }
 
         [Fact]
@@ -116,6 +127,10 @@ namespace GuiDB.Tests
                 Assert.Equal(120 / Math.Sqrt(2), leg.ptEnd.X - leg.ptSt.X, 6);    // 45 degrees down-right
                 Assert.Equal(-120 / Math.Sqrt(2), leg.ptEnd.Y - leg.ptSt.Y, 6);
             }
+            // corners that the corner fix never settles (an anticlockwise trapezoid): it gives up, not loops forever
+            ExtStirrupBar ccw = new ExtStirrupBar(new DbPt(0, 0), new DbPt(1000, 0), new DbPt(2000, 3000), new DbPt(0, 3000));
+            Assert.True(System.Threading.Tasks.Task.Run(() => ccw.Activate()).Wait(5000));
+            Assert.Equal(11, ccw.Lines.Count);
 
             ExtStirrupBar1 full = new ExtStirrupBar1(new DbPt(0, 0), new DbPt(0, 500), new DbPt(-300, -400), new DbPt(300, -400));
             full.Activate();
@@ -131,6 +146,9 @@ namespace GuiDB.Tests
             Assert.Equal(11, arcs.Lines.Count);
             Assert.True(arcs.Lines[1].ifArc && arcs.Lines[3].ifArc);
             Assert.False(arcs.Lines[0].ifArc || arcs.Lines[2].ifArc);
+            ExtStirrupBar1 flat = new ExtStirrupBar1(new DbPt(0, 0), new DbPt(300, 10), new DbPt(0, 0), new DbPt(0, 0)) { arcStir = ArcSti.Num1 };
+            flat.Activate();
+            Assert.Equal(new[] { -300.0, 0, 300, 0 }, new[] { flat.Lines[0].ptSt.X, flat.Lines[0].ptSt.Y, flat.Lines[0].ptEnd.X, flat.Lines[0].ptEnd.Y });
 
             ExtTieBar tie = new ExtTieBar(new DbPt(0, 0), new DbPt(1000, 0));
             tie.Activate();
@@ -156,6 +174,13 @@ namespace GuiDB.Tests
             Assert.Equal(12, c.Circles.Count);
             // clear spacing of the bars along b and h: (600 - 2x25 - 2x8 - 2x20 - 2x20) / 3 = 151.3, rounded up
             Assert.Equal("152,152", c.BarSpace);
+
+            // stirrup type 2 with 6 bars a side: the last pair gets a stirrup, not a tie
+            ColumnDetail_1 t2 = Detail600(new DbPt(0, 0));
+            t2.bRowsCount = 6; t2.hRowsCount = 6; t2.bStiBarType = 2; t2.hStiBarType = 2;
+            t2.Activate();
+            Assert.Equal(new[] { 6, 6 }, new[] { t2.BStiNum, t2.HStiNum });
+            Assert.Equal(t2.BStiDis, t2.HStiDis);
         }
 
         [Fact]
@@ -290,6 +315,7 @@ namespace GuiDB.Tests
             Assert.Equal(minX, Math.Round(s.Lines.Min(l => Math.Min(l.ptSt.X, l.ptEnd.X)), 6));
             Assert.Equal(maxX, Math.Round(s.Lines.Max(l => Math.Max(l.ptSt.X, l.ptEnd.X)), 6));
             Assert.All(s.Lines, l => Assert.Equal(26, l.penIndex));
+            Assert.NotNull(s.EleArea);
         }
 
         // Hook forms two and three: the hook moves 25d along the first side (form two) or down the last side (form three).
@@ -483,6 +509,12 @@ namespace GuiDB.Tests
             rt.EleMove(-20000, 0);
             Assert.Equal("4_25（角筋）+2_20+2_16", rt.RebarStr);
             Assert.Same(rt, p.ColTable);
+
+            // rotate and mirror previews leave the table with the detail
+            p.BackDbEle_r(new DbPt(3500, -3000), Math.PI / 2);
+            p.BackDbEle_m(new DbLine(new DbPt(3500, -3000), new DbPt(3500, 0)));
+            Assert.Same(rt, p.ColTable);
+            Assert.Same(p, rt.detail);
         }
 
         private static byte[] Save(GuiView view)

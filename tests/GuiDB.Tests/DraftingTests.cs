@@ -104,6 +104,8 @@ namespace GuiDB.Tests
             Assert.Equal("梁", note.Texts[0].TextStr);
             Near(new DbPt(0, 500), note.Texts[0].Pt);
             Assert.Equal(-90, note.Texts[0].Ang, 6);
+            note.DistL = 1200;
+            Near(new DbPt(0, 1200), note.Texts[0].Pt);
         }
 
         [Fact]
@@ -134,6 +136,17 @@ namespace GuiDB.Tests
             GuiDimAng ang = new GuiDimAng(new DbPt(0, 0), new DbPt(1000, 0), new DbPt(0, 1000), new DbPt(500, 500), 65, 100, 100, 1);
             ang.Activate();
             Assert.StartsWith("90.00", ang.Texts[0].TextStr);
+
+            // moved, rotated and mirrored copies keep the replacement text and the precision
+            DbLine axis = new DbLine(new DbPt(0, 0), new DbPt(0, 1000));
+            dia.TextStr = "D-A";
+            Assert.Equal("D-A", dia.BackDbEle_m(axis).Texts[0].TextStr);
+            radius.TextStr = "R-A";
+            Assert.Equal("R-A", radius.BackDbEle_r(new DbPt(0, 0), System.Math.PI / 2).Texts[0].TextStr);
+            arcDim.TextStr = "弧";
+            Assert.Equal("弧", arcDim.BackDbEle_m(axis).Texts[0].TextStr);
+            ang.DouPre = DoublePre.Num0;
+            Assert.StartsWith("90\uE78E", ang.BackDbEle_s(0, 0).Texts[0].TextStr);
         }
 
         [Fact]
@@ -156,6 +169,12 @@ namespace GuiDB.Tests
             Near(new DbPt(-400, 0), axis.Circles[0].CPt);
             Near(new DbPt(10400, 0), axis.Circles[1].CPt);
             Assert.Equal(new[] { "1", "1" }, axis.Texts.Select(t => t.TextStr));
+
+            GuiAxis arcAxis = new GuiAxis(new DbPt(-5000, 0), new DbPt(5000, 0), new DbPt(0, 5000), new DbPt(-5000, 0), new DbPt(5000, 0), "1", false, true);
+            arcAxis.Activate();
+            arcAxis.ConPts[0].Status = 1;
+            arcAxis.EleMove_s(0, -100);         // the end dragged once, not twice
+            Near(new DbPt(-5000, -100), arcAxis.ConPts[0]);
         }
 
         [Fact]
@@ -166,6 +185,11 @@ namespace GuiDB.Tests
             mtext.Activate();       // 2000 wide at text size 300: 16 units a row, a row breaks before the char that would pass them
             Assert.Equal(new[] { "ABCDEFGHIJKLMNO", "PQRST", "一二三四五六七", "八九十" }, mtext.Texts.Select(t => t.TextStr));
             Near(new DbPt(0, -480 * 3), mtext.Texts[3].Pt);
+            new Mtext(new DbPt(0, 0), new DbPt(2000, 0), new List<string>()).Activate();
+            Mtext big = new Mtext(new DbPt(0, 0), new DbPt(2000, 0), new List<string> { "ABCDEFGHIJKLMNOPQRST" }, 5) { TextSize = 150 };
+            big.Activate();
+            Mtext moved = (Mtext)big.BackDbEle_s(100, 0);
+            Assert.Equal((5, 150), (moved.TextScaleIndex, moved.TextSize));
 
             GuiTable table = new GuiTable(new DbPt(0, 0), new[] { new[] { "A", "B", "C" }, new[] { "1", "22", "333" } });
             table.Activate();
@@ -278,6 +302,8 @@ namespace GuiDB.Tests
             detail = new OverhangPlate(new DbPt(0, 0), sc: 5);
             detail.Activate();
             Assert.Equal(new[] { "100", "600" }, detail.Texts.Take(2).Select(t => t.TextStr));
+            Assert.Equal(125, ((OverhangPlate)detail.BackDbEle_r(new DbPt(0, 0), System.Math.PI / 2)).Circles[0].Dia, 6);
+            Assert.Equal(125, ((OverhangPlate)detail.BackDbEle_s(0, 0)).Circles[0].Dia, 6);
         }
 
         /// <summary>
@@ -347,6 +373,13 @@ namespace GuiDB.Tests
             }
             Assert.Equal(500, ((test)loaded.GElements[16]).IntParams[1].Value);
             Assert.Equal("B", ((ElementBlock)loaded.GElements[19]).ElesOfBlock[0].Texts[0].TextStr);
+            DbLine mirror = new DbLine(new DbPt(0, 0), new DbPt(0, 1000));
+            foreach (DbElement e in view.GElements.Where(x => x is test2 || x is test4))
+            {
+                Assert.IsType(e.GetType(), e.BackDbEle_s(10, 0));
+                Assert.IsType(e.GetType(), e.BackDbEle_r(new DbPt(0, 0), 1));
+                Assert.IsType(e.GetType(), e.BackDbEle_m(mirror));
+            }
 
             EleBridge bridge = new EleBridge();
             bridge.bridgeSum.eleBridges.Add(new EleBridgeNum { num = "hCT1-400x300" });
@@ -459,6 +492,10 @@ namespace GuiDB.Tests
             Assert.Equal(-30, copy.Ang, 6);
             Assert.Equal(30, copy.Texts[0].Ang, 6);
             Near(new DbPt(1000, -500), copy.Texts[0].Pt);
+            text.TextColor = System.Drawing.Color.Yellow;
+            int colour = text.Texts[0].ColorIndex;
+            Assert.Equal(colour, text.BackDbEle_m(new DbLine(new DbPt(0, 0), new DbPt(1000, 0))).Texts[0].ColorIndex);
+            Assert.Equal(colour, text.BackDbEle_r(new DbPt(0, 0), 0.5).Texts[0].ColorIndex);
         }
 
         [Theory]

@@ -193,6 +193,18 @@ namespace GuiDB.Tests
             Assert.Equal(2 * (800 + 6000), Len(belt.Lines), 3);
             Assert.All(belt.Lines, l => Assert.Equal(65, l.penIndex));
             Assert.Contains(belt, v.GElements);
+
+            // bent inside the slab's outline beyond it: clipped all the same
+            PostPourBelt bent = new PostPourBelt();
+            bent.ConPts.Add(new DbPt(2000, -1000));
+            bent.ConPts.Add(new DbPt(2000, 6000));
+            bent.ConPts.Add(new DbPt(2000, 8000));
+            bent.Activate();
+            if (belt1) GFunc.PostBelt1(bent, v);
+            else GFunc.PostBelt(bent, v);
+            List<DbPt> bentPts = Assert.Single(bent.AllPts);
+            Assert.Equal(new[] { 1600.0, 2400 }, bentPts.Select(p => Math.Round(p.X, 3)).Distinct().OrderBy(x => x));
+            Assert.Equal(new[] { 0.0, 6000 }, bentPts.Select(p => Math.Round(p.Y, 3)).Distinct().OrderBy(x => x));
         }
 
         [Fact]
@@ -267,6 +279,12 @@ namespace GuiDB.Tests
             Assert.False(GMath.IfTwoRegionCross(a, Square(10, 0, 5))); // edges touching only
             List<DbRegion> halves = GMath.LineCutRegion(a, new DbLine(new DbPt(3, -5), new DbPt(3, 20), 9));
             Assert.Equal(new[] { 30.0, 70 }, halves.Select(r => Math.Round(Area(r), 6))); // left, right of the line
+
+            // a sloped base over a parallel sloped raft surface lower down: the overlap is cut away
+            List<DbRegion> cut = new List<DbRegion>();
+            DbRegion solid = null;
+            GFunc.CutBasePlateOutReg(Square(0, 0, 10, 0, 1), -5, 5, Square(5, 0, 10, -95, 1), ref cut, ref solid);
+            Assert.Equal(50, cut.Sum(Area), 6);
         }
 
         #endregion
@@ -373,8 +391,15 @@ namespace GuiDB.Tests
             Assert.Equal(4000, Len(units[0].Lines), 3);     // the unit left behind is whole again
             units[1].EleMove(-5000, 0);
             Assert.Equal(visible, Len(units.SelectMany(u => u.Lines).Where(l => l.penIndex == 9)), 3);
+
+            GuiDetSecUnit empty = new GuiDetSecUnit();      // no corners, no lines: it crosses at the origin and cuts nothing
+            empty.Activate();
+            v.AddElement(empty);
+            GFunc.CutDetSecUnit(DbElement.EbDb, units[0]);
+            Assert.Equal(visible, Len(units.SelectMany(u => u.Lines).Where(l => l.penIndex == 9)), 3);
             v.Delete(units[1]);
             Assert.Equal(4000, Len(units[0].Lines), 3);
+            Assert.DoesNotContain(units[0].Lines, l => l.penIndex == 50);
         }
 
         [Fact]

@@ -135,6 +135,12 @@ namespace GuiDB.Tests
             Assert.True(bot.ShowLead);
             AssertPt(3000, -150, bot.LeadPt);
             AssertPt(3000, -150, bot.Lines.Single().ptSt);
+
+            bot.EleBeSel();                 // every text blanked, then deselected with the leader shown
+            bot.Texts.ForEach(t => t.TextStr = "");
+            bot.EleBeUnSel();
+            Assert.True(bot.ifBeDel);
+            Assert.Empty(bot.Lines);
         }
 
         [Fact]
@@ -152,6 +158,9 @@ namespace GuiDB.Tests
             AssertLine(1050, 50, 950, -50, sub.Lines[4]);
             Assert.Equal("KL1", sub.Texts.Single().TextStr);
             AssertPt(0, -100, sub.Texts[0].Pt);
+            DbElement turned = sub.BackDbEle_r(new DbPt(0, 0), Math.PI / 2);
+            Assert.Equal(-90, turned.Ang, 6);
+            AssertLine(0, -1000, 0, 1000, turned.Lines[2]);
 
             AddReinStr_B add = new AddReinStr_B { LeftLong = 500, RightLong = 800, StrH = 400, ViewSc = 100 };
             add.ConPts.Add(new DbPt(6000, 0));
@@ -214,6 +223,7 @@ namespace GuiDB.Tests
             AssertPt(1000, 0, cal.Texts[1].Pt);
             AssertPt(750, 0, cal.Texts[2].Pt);
             AssertPt(500, 0, cal.Texts[3].Pt);
+            Assert.Equal(0, cal.BackDbEle_r(new DbPt(1000, 0), Math.PI / 2).Ang, 6);     // turned a quarter back
             Assert.All(cal.Texts, t => Assert.Equal((6, 2, 90.0, false), (t.TypeIndex, t.ColorIndex, t.Ang, t.IsEnabled)));
 
             CalReinStr_B blank = new CalReinStr_B(new List<string> { "KL2", "", "4_20" }, new DbPt(1000, 0), 90, 100);
@@ -293,6 +303,9 @@ namespace GuiDB.Tests
             Assert.Equal(new[] { "1000", "800", "_8@200" }, top.Texts.Select(t => t.TextStr));
             AssertPt(-1000, -50, top.Texts[0].Pt);
             Assert.Equal("选中板筋面积251", Tip(top));
+            top.Texts.First(t => t.Tag == 1).TextStr = "1.5";
+            top.EleTextBeEdit();
+            Assert.Equal(1000, top.leftLength);
 
             SlabBotBar bot = new SlabBotBar(new DbPt(0, 0), new DbPt(0, 4000)) { rebarText = "10@100", rebarTextVis = true, rebarLoc = 500, rebarVerLoc = 100 };
             bot.Activate();
@@ -323,6 +336,8 @@ namespace GuiDB.Tests
             RebarNote copy = Assert.IsType<RebarNote>(note.BackDbEle_m(new DbLine(new DbPt(0, 0), new DbPt(0, 1))));
             Assert.Equal("_10@150", copy.TextStr);
             AssertLine(-2000, 3000, -1880, 3200, copy.Lines[4]);
+            RebarNote low = new RebarNote(rect, "_10@150") { IfTop = false };
+            Assert.False(Assert.IsType<RebarNote>(low.BackDbEle_m(new DbLine(new DbPt(0, 0), new DbPt(0, 1)))).IfTop);
 
             SlabRebarAnno anno = new SlabRebarAnno(new DbPt(0, 0), new DbPt(8000, 0)) { TextScaleIndex = 3 };
             anno.Activate();
@@ -385,6 +400,14 @@ namespace GuiDB.Tests
             Assert.Same(rigid.Lines[0], col.CalRigid);
             rigid.EleMove(1000, 0);         // out of the column
             Assert.Null(col.CalRigid);
+
+            SlabCalText text = new SlabCalText("q=3.5", new DbPt(1000, 0), 30, 6, 1, 2);
+            text.Activate();
+            Assert.Equal(120, text.BackDbEle_r(new DbPt(0, 0), Math.PI / 2).Ang, 6);
+            Assert.Equal(-30, text.BackDbEle_m(new DbLine(new DbPt(0, 0), new DbPt(1, 0))).Ang, 6);
+            SlabCalText textCopy = (SlabCalText)text.EleCopy();
+            Assert.Equal((6, 1, 2), (textCopy.TypeIndex, textCopy.HorAlign, textCopy.VerAlign));
+            Assert.Empty(new SlabCalText(" ", new DbPt(0, 0), 0).BackDbEle_s(10, 0).Texts);
         }
 
         [Fact]
@@ -410,6 +433,11 @@ namespace GuiDB.Tests
             Assert.Equal(new[] { "0", "B1" }, read.Bots.Single().Texts.Select(t => t.TextStr));
             Assert.Equal("q=3.5", read.CalTexts.Single().TextStr);
             AssertPt(5, 6, read.CalTexts[0].Pt);
+
+            string bad = Path.GetTempFileName();     // a calculation without its concrete: the save fails, the file is not left open
+            Assert.Throws<ArgumentNullException>(() => new SlabCal { Rebar = "HRB400" }.CalSave(bad));
+            using (new FileStream(bad, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+            File.Delete(bad);
         }
 
         [Fact]
@@ -420,6 +448,8 @@ namespace GuiDB.Tests
             Assert.Equal(14.3, GStr.fc("C30"));
             Assert.Equal(1.43, GStr.ft("C30"));
             Assert.Equal(0.518, GStr.ksib("C30", "HRB400"));
+            Assert.Equal(0.5085, GStr.ksib("C55", "HRB400"), 4);
+            Assert.Equal(2.0e5, GStr.Es("HRB400"));
             Assert.Equal(295, GStr.SteelDStr.f("Q345", 20));
         }
 
@@ -480,6 +510,32 @@ namespace GuiDB.Tests
             top.EleBeDel();
             Assert.False(Rein(left, view).EndReleRein.ifActiv);
             Assert.False(Rein(right, view).StReleRein.ifActiv);
+
+            // beam sections split by a hole: a support label links the start of every section
+            view = Plan();
+            GuiBeam s1 = Beam(view, 0, 6000), s2 = Beam(view, 6000, 12000);
+            s1.shareStr6_2 = "1"; s2.shareStr5_2 = "1";
+            FocusReinStr_B f = Add(view, new FocusReinStr_B(new List<string> { "KL1(2) 300x600" }, new DbPt(3000, 2000), 0, 100));
+            f.ReleBeams.Add(new ExtReleEle(new List<DbElement> { s1, s2 }, true));
+            Rein(s1, view).FocusReleRein = new ExtReleEle(f, true);
+            Rein(s2, view).FocusReleRein = new ExtReleEle(f, true);
+            TopReinStr_B hs = Add(view, new TopReinStr_B("2_25", new DbPt(500, 3000), 0, 100));
+            hs.EleMove(0, -2800);
+            Assert.Same(hs, Rein(s1, view).StReleRein.ReleEle);
+            Assert.Same(hs, Rein(s2, view).StReleRein.ReleEle);
+
+            // one label, one support: not also the unlinked beam rising from the joint
+            view = Plan();
+            GuiBeam l = Beam(view, 0, 6000);
+            GuiBeam up = new GuiBeam(GuiView.GProject.GBeamTypes[0], new DbPt(6000, 0), new DbPt(6000, 6000), 1, 0, 0, 0, 0, view.GFloor.UniqueId);
+            view.GFloor.GBeams.Add(up);
+            up.Activate();
+            view.GFloor.BeamLineCutNew(view.GFloor.GBeams);
+            DbElement.EbDb.UIReDraw(true);
+            TopReinStr_B one = Add(view, new TopReinStr_B("4_25", new DbPt(5900, 3000), 0, 100));
+            one.EleMove(0, -2800);
+            Assert.Same(l, one.ReleBeams.Single().ReleEle);
+            Assert.False(Rein(up, view).StReleRein.ifActiv || Rein(up, view).EndReleRein.ifActiv);
         }
 
         [Fact]
@@ -548,6 +604,11 @@ namespace GuiDB.Tests
             AssertLine(8000, 1050, 5850, 1050, focus.Lines[1]);
             AssertLine(5850, 1050, 5850, 0, focus.Lines[2]);
             AssertPt(5850, 0, focus.Circles.Single().CPt);
+
+            FocusReinStr_B orphan = Add(view, new FocusReinStr_B(new List<string> { "KL2(1) 300x600" }, new DbPt(2000, 2000), 0, 100));
+            orphan.ReleBeams.Add(new ExtReleEle { ifActiv = true, ReleUid = Guid.NewGuid().ToString() });   // its beam is gone
+            orphan.EleMove(100, 0);
+            AssertPt(2100, 2000, orphan.ConPts[0]);
         }
 
         [Fact]

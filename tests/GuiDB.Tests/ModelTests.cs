@@ -209,6 +209,24 @@ namespace GuiDB.Tests
             Assert.True(HasLine(detail, 0, 5000, 3000, 5000) && HasLine(detail, 0, 4400, 3000, 4400) && HasLine(detail, 0, 5000, 0, 4400));
             Assert.Equal(49, detail.Lines.Single(l => Near(l.ptSt, 0, 4700)).penIndex);
             Assert.True(detail.EleArea.IfIn(new DbPt(1500, 4700)) && !detail.EleArea.IfIn(new DbPt(1500, 3000)));
+
+            GuiBeam arcBeam = new GuiBeam(pro.GBeamTypes[0], new DbPt(-5000, 0), new DbPt(5000, 0), new DbPt(0, 5000), 1, 0, 0, 2, 2, fl.UniqueId);
+            arcBeam.Activate();
+            Assert.Equal(new[] { 4850.0, 5150.0 }, arcBeam.Lines.Select(l => Math.Round(l.GetArcRadius(), 3)).OrderBy(r => r));
+            // copies keep their floors
+            Assert.Equal(fl.UniqueId, ((GuiColumn)rect.EleCopy(true)).topFlUId);
+            Assert.Equal(fl.UniqueId, ((GuiWall)wall.EleCopy(true)).botFlUId);
+            // arc members at other levels: a level change, unless levels are not compared
+            GuiBeam arcBeam2 = new GuiBeam(pro.GBeamTypes[0], new DbPt(-5000, 0), new DbPt(5000, 0), new DbPt(0, 5000), 1, 300, 300, 2, 2, fl.UniqueId);
+            arcBeam2.Activate();
+            Assert.Equal(2, arcBeam.IfRelate(arcBeam2, 50, false, out string change));
+            Assert.Equal(0, arcBeam.IfRelate(arcBeam2, 50, true, out change));
+            GuiWall arcWall = new GuiWall(pro.GWallTypes[0], new DbPt(-5000, 0), new DbPt(5000, 0), new DbPt(0, 5000), 0, 0, fl.UniqueId, fl.UniqueId);
+            GuiWall arcWall2 = new GuiWall(pro.GWallTypes[0], new DbPt(-5000, 0), new DbPt(5000, 0), new DbPt(0, 5000), 300, 300, fl.UniqueId, fl.UniqueId);
+            arcWall.Activate();
+            arcWall2.Activate();
+            Assert.Equal(2, arcWall.IfRelate(arcWall2, 50, false, out change));
+            Assert.Equal(0, arcWall.IfRelate(arcWall2, 50, true, out change));
         }
 
         // ---------- 3. floor line cutting ----------
@@ -284,6 +302,14 @@ namespace GuiDB.Tests
             view.ShowAll();
             view.UnLockAll();
             Assert.True(col.IfShow && near.IfShow && !col.IfBeLock);
+
+            GuiDetSec sec = new GuiDetSec { Name = "挑檐" };
+            sec.ptsU.AddRange(new[] { new DbPt(0, 0), new DbPt(600, 0) });
+            GuiDetail det = new GuiDetail(sec, new DbPt(0, 5000), new DbPt(3000, 5000), 0, 0, fl.UniqueId);
+            det.Activate();
+            fl.GDetails.Add(det);
+            view.ShowEle("GuiDetail");
+            Assert.True(det.IfShow && !beam.IfShow);
         }
 
         // ---------- 6. zoom and coordinates ----------
@@ -349,6 +375,17 @@ namespace GuiDB.Tests
             DbElement copy = inside.EleCopy(true);
             Assert.NotEqual(inside.UniqueId, copy.UniqueId);
             Assert.True(HasLine(copy, -100, 200, -100, 1200));
+
+            // an arc detail mirrors its ends and keeps its middle point
+            GuiDetSec sec = new GuiDetSec { Name = "挑檐" };
+            sec.ptsU.AddRange(new[] { new DbPt(0, 0), new DbPt(600, 0) });
+            GuiDetail det = new GuiDetail(sec, new DbPt(-5000, 0), new DbPt(5000, 0), new DbPt(0, 5000), 0, 0, fl.UniqueId);
+            det.Activate();
+            DbLine axis = new DbLine(new DbPt(0, 10000), new DbPt(1000, 10000));
+            GuiDetail mirrored = (GuiDetail)det.BackDbEle_m(axis);
+            Assert.True(Near(mirrored.ConPts[0], 5000, 20000) && Near(mirrored.ConPts[1], -5000, 20000) && Near(mirrored.ConPts[2], 0, 15000));
+            det.EleMove_m(axis);
+            Assert.True(Near(det.ConPts[0], 5000, 20000) && Near(det.ConPts[2], 0, 15000));
         }
 
         // ---------- 9. selection filters ----------
@@ -372,6 +409,10 @@ namespace GuiDB.Tests
             Assert.True(filters.EleFilter(col));
             filters.Clear();
             Assert.True(filters.EleFilter(beam) && filters.EleFilter(col));
+
+            filters.Add(new GuiBeamFilter());
+            filters.Reduce(new GuiBeamFilter());    // none left: all pass
+            Assert.True(filters.EleFilter(col));
         }
 
         // ---------- 10. colour display ----------
@@ -467,6 +508,10 @@ namespace GuiDB.Tests
             Assert.Equal("梁超筋;/**/柱轴压比", tags[0].Texts[0].TextStr);
             Assert.True(Near(tags[0].ConPts[1], 9000, 500));
             Assert.True(Near(tags[1].ConPts[1], 9000, 500 - 1100));
+
+            view.Delete(tags[1]);
+            view.AddUserTag(new DbPt(900, 400), "柱", "5");
+            Assert.Equal("柱", view.GElements.OfType<UserTag>().Single(t => !t.ifBeDel && Near(t.ConPts[0], 900, 400)).Texts[0].TextStr);
         }
 
         // ---------- rules and branches the jobs rest on ----------
@@ -629,6 +674,20 @@ namespace GuiDB.Tests
             Assert.Equal(new[] { 100.0, 5900, 5900, 100 }, plate.ConPts.Select(p => p.X));
             Assert.Equal(new[] { 100.0, 100, 3900, 3900 }, plate.ConPts.Select(p => p.Y));
             Assert.Equal(6000, plate.plateOutPts[1].X);
+            Assert.False(((GuiPlate)plate.BackDbEle_r(new DbPt(0, 0), Math.PI / 2)).ifObli);
+
+            // round columns at two corners, each touching one edge beam's line once
+            GuiProject pro2 = NewProject(out GuiFloor fl2, out GuiView view2);
+            GuiColumnType round = new GuiColumnType(3, 500, 500, 0, 0, 500, 0, 0, 0, 0, 0);
+            fl2.GColumns.Add(Column(round, fl2, 0, 0));
+            fl2.GColumns.Add(Column(round, fl2, 6000, 4000));
+            fl2.GBeams.Add(Beam(pro2, fl2, 0, 0, 6000, 0));
+            fl2.GBeams.Add(Beam(pro2, fl2, 6000, 4000, 0, 4000));
+            fl2.BeamLineCut(fl2.GBeams);
+            GuiPlate plate2 = Plate(pro2, fl2, 0, 0, 6000, 4000);
+            fl2.GPlates.Add(plate2);
+            fl2.PlateLineCut(fl2.GPlates);
+            Assert.True(plate2.ConPts.Max(p => p.X) - plate2.ConPts.Min(p => p.X) > 5000);
         }
 
         [Fact]

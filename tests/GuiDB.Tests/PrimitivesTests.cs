@@ -118,6 +118,12 @@ namespace GuiDB.Tests
             Assert.True(GMath.IfCross(rec, new DbCircle(P(10, 2.5), 4)));
             Assert.True(GMath.IfIn(circle, P(6, 3), 0));
             Assert.False(GMath.IfIn(circle, P(8, 2.5), 0));
+
+            DbRec byCorners = new DbRec(P(0, 5), P(10, 0));     // its edges without GetRecLine
+            Assert.Equal((10.0, 5.0), (byCorners.Width, byCorners.Hight));
+            DbCircle ellipse = new DbCircle(P(0, 0), P(100, 0), 20, 16, true).Move(10, 5);
+            Assert.Equal((16, true, true, 20.0), (ellipse.penIndex, ellipse.IfFill, ellipse.IfEll, ellipse.Rad));
+            AssertPt(110, 5, ellipse.CPt2);
         }
 
         [Fact]
@@ -133,6 +139,12 @@ namespace GuiDB.Tests
             AssertPt(1, 2, GMath.NewCor(P(10, 10), P(10, 11), P(9, 10), P(8, 11)));
             // an L-shape, clockwise
             Assert.Equal(75, GMath.CalPolygonArea(new List<DbPt> { P(0, 0), P(0, 10), P(5, 10), P(5, 5), P(10, 5), P(10, 0) }), 9);
+
+            // foot on an arc of 270 degrees: the near point; where only the far one lies on the arc, that one
+            DbLine big = new DbLine(P(10, 0), P(0, -10), P(-10, 0));
+            AssertPt(0, 10, GMath.ArcFootPt(big, P(0, 12)));
+            Assert.Equal(2, GMath.DistanceArc(big, P(0, 12)), 6);
+            AssertPt(-Math.Sqrt(50), Math.Sqrt(50), GMath.ArcFootPt(big, P(5, -5)), 5);
         }
 
         [Fact]
@@ -142,6 +154,9 @@ namespace GuiDB.Tests
             DbLine off = GMath.LineOffset(L(0, 0, 10, 0), true, 2);
             AssertPt(0, 2, off.ptSt);
             AssertPt(10, 2, off.ptEnd);
+            DbLine ver = GMath.LineVerOffset(L(0, 0, 10, 0), true, 2);
+            AssertPt(0, 2, ver.ptSt);
+            AssertPt(10, 2, ver.ptEnd);
             DbLine arc = new DbLine(P(10, 0), P(-10, 0), P(0, 10));
             Assert.Equal(12, GMath.ArcOffset(arc, true, 2).GetArcRadius(), 6);
             Assert.Equal(8, GMath.ArcOffset(arc, false, 2).GetArcRadius(), 6);
@@ -206,6 +221,16 @@ namespace GuiDB.Tests
             Assert.Equal(new[] { (-5.0, 0.0), (10.0, 15.0) }, Xs(cont));
             Assert.Equal(new[] { (0.0, 10.0) }, Xs(dash));
             Assert.All(dash, l => Assert.Equal(5, l.penIndex));
+
+            // the top edge cuts the half circle twice; an arc wholly inside is dashed
+            List<DbPt> box9 = new List<DbPt> { P(0, -1), P(10, -1), P(10, 9), P(0, 9) };
+            GMath.BeamLineOutPolygon(new DbLine(P(15, 0), P(-5, 0), P(5, 10)), box9, out List<DbLine> arcCont, out List<DbLine> arcDash);
+            Assert.Equal(3, arcCont.Count);
+            Assert.Equal(20 * Math.PI / 3 + 10 * (Math.PI - 2 * Math.Asin(0.9)), arcCont.Sum(a => a.GetLong()), 3);
+            Assert.Equal(2, arcDash.Count);
+            GMath.BeamLineOutPolygon(new DbLine(P(7, 0), P(3, 0), P(5, 2)), box9, out arcCont, out arcDash);
+            Assert.Empty(arcCont);
+            Assert.Equal(5, Assert.Single(arcDash).penIndex);
         }
 
         [Fact]
@@ -407,6 +432,18 @@ namespace GuiDB.Tests
             // world (0,20) is at pixel (50,10); the lower half, world (0,-20), is not drawn
             Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(50, 10).ToArgb());
             Assert.Equal(Color.Black.ToArgb(), bmp.GetPixel(50, 90).ToArgb());
+
+            // a selected line and circle are drawn with the pens handed in (the selection's red)
+            bmp = new Bitmap(100, 100);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.Black);
+                g.TranslateTransform(0, 50);
+                new DbLine(P(0, 0), P(100, 0), 20).Draw(g, Host.Pens[13]);
+                new DbCircle(P(50, 0), 40, 20).Draw(g, Host.Pens[13]);
+            }
+            foreach (Color c in new[] { bmp.GetPixel(10, 50), bmp.GetPixel(50, 30) })
+                Assert.True(c.R > 100 && c.G < 50 && c.B < 50, c.ToString());
         }
 
         [Fact]
@@ -511,6 +548,9 @@ namespace GuiDB.Tests
             List<DbLine> arcsOutPoly = GMath.LineSegmentOutPolygon(new DbLine(P(15, 0), P(-5, 0), P(5, 10)), box);
             Assert.Equal(2, arcsOutPoly.Count);
             Assert.All(arcsOutPoly, a => Assert.Equal(10 * Math.PI / 3, a.GetLong(), 3));
+            List<DbLine> arcsOut9 = GMath.LineSegmentOutPolygon(new DbLine(P(15, 0), P(-5, 0), P(5, 10)), new List<DbPt> { P(0, -1), P(10, -1), P(10, 9), P(0, 9) });
+            Assert.Equal(3, arcsOut9.Count);
+            Assert.Equal(20 * Math.PI / 3 + 10 * (Math.PI - 2 * Math.Asin(0.9)), arcsOut9.Sum(a => a.GetLong()), 3);
         }
 
         [Fact]
