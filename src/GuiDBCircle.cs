@@ -129,8 +129,16 @@ namespace GuiDB
         public DbCircle Move(double mX, double mY)
         {
             DbCircle temEle = new DbCircle();
+            temEle.penIndex = penIndex;
+            temEle.pIndex = pIndex;
+            temEle.IfFill = IfFill;
             temEle.CPt = CPt.Move(mX, mY);
             temEle.Dia = Dia;
+            temEle.IfEll = IfEll;
+            temEle.CPt1 = CPt1.Move(mX, mY);
+            temEle.CPt2 = CPt2.Move(mX, mY);
+            temEle.Rad = Rad;
+            temEle.Ang = Ang;
             temEle.Rec = new RectangleF(Rec.X + (float)mX, Rec.Y - (float)mY, Rec.Width, Rec.Height);
             return temEle;
         }
@@ -194,7 +202,7 @@ namespace GuiDB
             if (Math.Abs(Ang) < 0.01)
             {
                 if (IfFill == false)
-                    graphics.DrawArc(GPens[penIndex].Last(), Rec, 0, 360);
+                    graphics.DrawArc(GPen.Last(), Rec, 0, 360);
                 else
                 {
                     graphics.FillEllipse(GBrushs[1], Rec);
@@ -208,7 +216,7 @@ namespace GuiDB
                 curTransform.RotateAt((float)Ang, new PointF(Rec.X, Rec.Y + Rec.Height / 2));
                 graphics.Transform = curTransform;
                 if (IfFill == false)
-                    graphics.DrawArc(GPens[penIndex].Last(), Rec, 0, 360);
+                    graphics.DrawArc(GPen.Last(), Rec, 0, 360);
                 else
                     graphics.FillEllipse(GBrushs[1], Rec);
                 graphics.Transform = orgTransform;

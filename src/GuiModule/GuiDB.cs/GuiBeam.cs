@@ -959,6 +959,8 @@ namespace GuiDB
                     this.beamLines.Add(gl2);
                     this.beamLines.Add(gl1);
                 }
+                Lines.Add(GMath.ArcOffset(axisLine, true, BeamType.B / 2));
+                Lines.Add(GMath.ArcOffset(axisLine, false, BeamType.B / 2));
                 EleArea = new DbEleArea(
                    ConPts[2],
                     Math.Max((int)GMath.Distance(ConPts[2], ConPts[0]),
@@ -1400,7 +1402,7 @@ namespace GuiDB
                     {
                         if (BeamType.IfSame(beam.BeamType))
                         {
-                            if (stOffset == beam.stOffset && endOffset == beam.endOffset)
+                            if (IfLoseLev || (stOffset == beam.stOffset && endOffset == beam.endOffset))
                             {
                                 if (GMath.IfOverlap(this.axisLine.ptSt, beam.axisLine_cal.ptSt, 6)//误差先设为6mm
                                 && GMath.IfOverlap(this.axisLine.ptEnd, beam.axisLine_cal.ptEnd, 6) ||
