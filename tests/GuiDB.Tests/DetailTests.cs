@@ -10,7 +10,7 @@ using Xunit;
 namespace GuiDB.Tests
 {
     /// <summary>
-    /// Wall edge members, stirrups and ties, column details and column tables (issue 8).
+    /// Wall edge members, stirrups and ties, column details and column tables.
     /// </summary>
     public class DetailTests
     {
@@ -44,7 +44,7 @@ namespace GuiDB.Tests
         // ---------------------------------------------------------------- jobs
 
         [Fact]
-        public void Job1_RectangularEdgeMember()
+        public void RectangularEdgeMember()
         {
             Start();
             ExtEdgeMember_1 e = new ExtEdgeMember_1(new DbPt(0, 0), 200, 600);
@@ -80,7 +80,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job2_ShapedEdgeMembersBuildLimbsAndCornerNote()
+        public void ShapedEdgeMembersBuildLimbsAndCornerNote()
         {
             Start();
             ExtEdgeMember_2 l = new ExtEdgeMember_2(new DbPt(0, 0), 200, 400, 400, 200) { CorDia = 20 };
@@ -115,7 +115,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job3_StirrupsAndTies()
+        public void StirrupsAndTies()
         {
             Start();
             ExtStirrupBar s = new ExtStirrupBar(new DbPt(0, 800), new DbPt(2000, 800), new DbPt(2000, 0), new DbPt(0, 0));
@@ -158,7 +158,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job4_RectangularColumnDetailFigures()
+        public void RectangularColumnDetailFigures()
         {
             Start();
             ColumnDetail_1 c = Detail600(new DbPt(0, 0));
@@ -184,7 +184,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job5_RoundColumnDetailFigures()
+        public void RoundColumnDetailFigures()
         {
             Start();
             ColumnDetail_3 c = new ColumnDetail_3(new DbPt(0, 0), 600) { rowsCount = 12, dia = 25 };
@@ -200,7 +200,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job6_TrapezoidColumnDetail()
+        public void TrapezoidColumnDetail()
         {
             Start();
             PolyColumnDetail p = new PolyColumnDetail(new DbPt(0, 0), 600, 600);
@@ -220,7 +220,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job7_ColumnTableLinkedWithDetails()
+        public void ColumnTableLinkedWithDetails()
         {
             GuiView view = Start();
             ColumnTable tb = new ColumnTable(new DbPt(0, 0), 7000, 8000, 1);
@@ -260,7 +260,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job8_RoundTripThroughView()
+        public void RoundTripThroughView()
         {
             GuiView view = Start();
             List<DbElement> eles = new List<DbElement>

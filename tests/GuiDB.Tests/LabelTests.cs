@@ -11,7 +11,7 @@ using Xunit;
 namespace GuiDB.Tests
 {
     /// <summary>
-    /// Beam and slab reinforcement labels, calculation elements and design tables (issue 7).
+    /// Beam and slab reinforcement labels, calculation elements and design tables.
     /// </summary>
     public class LabelTests
     {
@@ -85,7 +85,7 @@ namespace GuiDB.Tests
         // ---------------------------------------------------------------- jobs
 
         [Fact]
-        public void Job1_TopLabelLinksToBeamShowsLeaderAndFollows()
+        public void TopLabelLinksToBeamShowsLeaderAndFollows()
         {
             GuiView view = Plan();
             GuiBeam beam = Beam(view, 0, 6000);
@@ -115,7 +115,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job2_BottomLabelStacksLinesAndLinks()
+        public void BottomLabelStacksLinesAndLinks()
         {
             GuiView view = Plan();
             GuiBeam beam = Beam(view, 0, 6000);
@@ -144,7 +144,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job3_SegmentAndAddedLabelsDrawAndFollowTheBeam()
+        public void SegmentAndAddedLabelsDrawAndFollowTheBeam()
         {
             GuiView view = Plan();
             GuiBeam beam = Beam(view, 0, 6000);
@@ -182,7 +182,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job4_FocusLabelLeadsToBeamAndItsDeletionRemovesTheBeamsLabels()
+        public void FocusLabelLeadsToBeamAndItsDeletionRemovesTheBeamsLabels()
         {
             GuiView view = Plan();
             GuiBeam beam = Beam(view, 0, 6000);
@@ -213,7 +213,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job5_CalculationSpanLabelStacksItsRows()
+        public void CalculationSpanLabelStacksItsRows()
         {
             Start(new GuiProject());
             CalReinStr_B cal = new CalReinStr_B(new List<string> { "KL1", "2_25", "4_25", "As=982" }, new DbPt(1000, 0), 90, 100);
@@ -232,7 +232,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job6_BeamSeatSignMarksTheEndsAndLabelsTheOffset()
+        public void BeamSeatSignMarksTheEndsAndLabelsTheOffset()
         {
             GuiView view = Plan();
             GuiBeam beam = Beam(view, 0, 6000, -100);
@@ -250,7 +250,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job7_LabelLinksSurviveProjectFile()
+        public void LabelLinksSurviveProjectFile()
         {
             GuiView view = Plan();
             GuiBeam beam = Beam(view, 0, 6000);
@@ -288,7 +288,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job8_SlabBarsDrawBarHooksAndTexts()
+        public void SlabBarsDrawBarHooksAndTexts()
         {
             Start(new GuiProject());
             SlabTopBar top = new SlabTopBar(new DbPt(0, 0), new DbPt(3000, 0))
@@ -323,7 +323,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job9_RebarNoteAndSlabNotes()
+        public void RebarNoteAndSlabNotes()
         {
             GuiView view = Plan();
             List<DbPt> rect = new List<DbPt> { new DbPt(0, 0), new DbPt(4000, 0), new DbPt(4000, 3000), new DbPt(0, 3000) };
@@ -364,7 +364,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job10_CalculationAxisRigidAndJoints()
+        public void CalculationAxisRigidAndJoints()
         {
             GuiProject project = new GuiProject();
             EBDB db = Start(project);
@@ -411,7 +411,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job11_CalculationFileRoundTrip()
+        public void CalculationFileRoundTrip()
         {
             Start(new GuiProject());
             SlabCal cal = new SlabCal { Con = "C30", Rebar = "HRB400" };
@@ -441,7 +441,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job12_DesignTables()
+        public void DesignTables()
         {
             Start(new GuiProject());
             Assert.Equal(360, GStr.fy("HRB400"));

@@ -10,7 +10,7 @@ using Xunit;
 namespace GuiDB.Tests
 {
     /// <summary>
-    /// The model core: elements, floor, plan view and project file (issue 3).
+    /// The model core: elements, floor, plan view and project file.
     /// </summary>
     public class ModelTests
     {
@@ -125,7 +125,7 @@ namespace GuiDB.Tests
             return ele.Lines.Any(l => (Near(l.ptSt, x1, y1) && Near(l.ptEnd, x2, y2)) || (Near(l.ptSt, x2, y2) && Near(l.ptEnd, x1, y1)));
         }
 
-        // ---------- 1. project file ----------
+        // ---------- project file ----------
 
         [Fact]
         public void ProjectFile_SaveThenLoad_GivesSameFloorsElementsViewsAndStyles()
@@ -171,7 +171,7 @@ namespace GuiDB.Tests
             Assert.Equal(8, back.GTextStyleManage_user.TextStyleInfoList.Length);
         }
 
-        // ---------- 2. structural members ----------
+        // ---------- structural members ----------
 
         [Fact]
         public void Members_Activate_DrawTheirOutlinesAndAreas()
@@ -229,7 +229,7 @@ namespace GuiDB.Tests
             Assert.Equal(0, arcWall.IfRelate(arcWall2, 50, true, out change));
         }
 
-        // ---------- 3. floor line cutting ----------
+        // ---------- floor line cutting ----------
 
         [Fact]
         public void BeamLineCut_TJoint_StopsAtFaceAndGapsTheCrossedSide()
@@ -248,7 +248,7 @@ namespace GuiDB.Tests
             Assert.True(Near(branch.cutLine.ptSt, 3000, 150));
         }
 
-        // ---------- 4. view editing ----------
+        // ---------- view editing ----------
 
         [Fact]
         public void ViewEditing_AddFindDelete_KeepsUndoRecords()
@@ -278,7 +278,7 @@ namespace GuiDB.Tests
             Assert.True(HasLine(view.Gtrans.Trans[2].EleCopys[0], 0, 1000, 1000, 1000) && HasLine(line, 0, 1500, 1000, 1500));
         }
 
-        // ---------- 5. visibility ----------
+        // ---------- visibility ----------
 
         [Fact]
         public void Visibility_HideShowLockByTypeName_AndCulling()
@@ -312,7 +312,7 @@ namespace GuiDB.Tests
             Assert.True(det.IfShow && !beam.IfShow);
         }
 
-        // ---------- 6. zoom and coordinates ----------
+        // ---------- zoom and coordinates ----------
 
         [Fact]
         public void ViewZoom_OverALine_AndUiDocInverse()
@@ -331,7 +331,7 @@ namespace GuiDB.Tests
             Assert.True(Near(back, 1000, 500));
         }
 
-        // ---------- 7. drawing ----------
+        // ---------- drawing ----------
 
         [Fact]
         public void Drawing_PutsPixelsWhereDocToUiSays()
@@ -349,7 +349,7 @@ namespace GuiDB.Tests
             Assert.False(Lit(bmp, off));
         }
 
-        // ---------- 8. selection and editing ----------
+        // ---------- selection and editing ----------
 
         [Fact]
         public void Selection_BoxAndFence_ThenMoveRotateMirrorCopy()
@@ -388,7 +388,7 @@ namespace GuiDB.Tests
             Assert.True(Near(det.ConPts[0], 5000, 20000) && Near(det.ConPts[2], 0, 15000));
         }
 
-        // ---------- 9. selection filters ----------
+        // ---------- selection filters ----------
 
         [Fact]
         public void Filters_BeamFilter_TakesBeamRefusesColumn()
@@ -415,7 +415,7 @@ namespace GuiDB.Tests
             Assert.True(filters.EleFilter(col));
         }
 
-        // ---------- 10. colour display ----------
+        // ---------- colour display ----------
 
         [Fact]
         public void ColorShow_BySectionThenClose()
@@ -437,7 +437,7 @@ namespace GuiDB.Tests
             Assert.Equal(-1, fl.GColorManege.ColorType);
         }
 
-        // ---------- 11. standard and natural floor views ----------
+        // ---------- standard and natural floor views ----------
 
         [Fact]
         public void NaturalFloors_MakeViewsOfTheirStandardFloor()
@@ -464,7 +464,7 @@ namespace GuiDB.Tests
             Assert.Empty(pro.GNatuViews[1].GRelaElements);
         }
 
-        // ---------- 12. beam seat marks ----------
+        // ---------- beam seat marks ----------
 
         [Fact]
         public void BeamSeat_ShowMarksChosenKinds_CloseRemovesThem()
@@ -490,7 +490,7 @@ namespace GuiDB.Tests
             Assert.IsType<GuiLine>(view.GElements.Single());
         }
 
-        // ---------- 13. user tags ----------
+        // ---------- user tags ----------
 
         [Fact]
         public void UserTag_SecondTagAtSameAnchorAppendsText()

@@ -66,7 +66,7 @@ namespace GuiDB.Tests
         // ---------------------------------------------------------------- jobs
 
         [Fact]
-        public void Job01_PointMoveRotateMirrorSaveLoad()
+        public void PointMoveRotateMirrorSaveLoad()
         {
             Host.Start(new GuiProject());
             DbPt pt = P(0, 5);
@@ -79,7 +79,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job02_LineAndArcThroughThreePoints()
+        public void LineAndArcThroughThreePoints()
         {
             Host.Start(new GuiProject());
             DbLine line = L(0, 0, 10, 4);
@@ -99,7 +99,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job03_RectangleAndCircle()
+        public void RectangleAndCircle()
         {
             Host.Start(new GuiProject());
             DbRec rec = new DbRec(P(10, 0), P(0, 5));
@@ -127,7 +127,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job04_Measuring()
+        public void Measuring()
         {
             Host.Start(new GuiProject());
             Assert.Equal(5, GMath.Distance(P(0, 0), P(3, 4)), 9);
@@ -148,7 +148,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job05_Offsets()
+        public void Offsets()
         {
             Host.Start(new GuiProject());
             DbLine off = GMath.LineOffset(L(0, 0, 10, 0), true, 2);
@@ -174,7 +174,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job06_Intersections()
+        public void Intersections()
         {
             Host.Start(new GuiProject());
             AssertPt(5, 0, GMath.LineCrossPt(L(0, 0, 10, 0), L(5, -5, 5, 5)));
@@ -191,7 +191,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job07_Containment()
+        public void Containment()
         {
             Host.Start(new GuiProject());
             List<DbPt> square = Square(0, 0, 10);
@@ -208,7 +208,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job08_ClipLineByPolygonAndRegion()
+        public void ClipLineByPolygonAndRegion()
         {
             Host.Start(new GuiProject());
             DbLine line = L(-5, 5, 15, 5);
@@ -234,7 +234,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job09_LineMergeAll()
+        public void LineMergeAll()
         {
             Host.Start(new GuiProject());
             List<DbLine> lines = new List<DbLine> { L(0, 0, 5, 0), L(4, 0, 10, 0) };
@@ -245,7 +245,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job10_OrientedBoxesAndCollision()
+        public void OrientedBoxesAndCollision()
         {
             Host.Start(new GuiProject());
             DbRec rec = new DbRec(P(0, 10), P(10, 0));
@@ -264,7 +264,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job11_TextLayoutBoxAndSaveLoad()
+        public void TextLayoutBoxAndSaveLoad()
         {
             Host.Start(new GuiProject());
             DbText text = new DbText(P(1000, 2000), 0, 0, "AB12", 0, 2);
@@ -287,7 +287,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job12_HatchLinesAndMotif()
+        public void HatchLinesAndMotif()
         {
             Host.Start(new GuiProject());
             List<DbPt> square = Square(0, 0, 1000);
@@ -313,7 +313,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job13_LoopAndRegionRangeSaveLoad()
+        public void LoopAndRegionRangeSaveLoad()
         {
             Host.Start(new GuiProject());
             DbLoop outer = new DbLoop(new List<DbLine>
@@ -336,7 +336,7 @@ namespace GuiDB.Tests
         }
 
         [Fact]
-        public void Job14_StyleRegistries()
+        public void StyleRegistries()
         {
             Host.Start(new GuiProject());
             string root = Path.Combine(Path.GetTempPath(), "prim_styles_" + Guid.NewGuid().ToString("N"));
