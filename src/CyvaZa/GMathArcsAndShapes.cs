@@ -1030,21 +1030,7 @@ namespace CyvaZa
         /// <returns></returns>
         public static DbLine LineVerOffset(DbLine line, bool bl, double dist)
         {
-            double Angle = GMath.LineAzimuth(line.ptSt, line.ptEnd);
-            if (bl)
-            {
-                DbPt pt1 = new DbPt(line.ptSt.X - dist * Math.Cos(Angle - Math.PI / 2.0), line.ptSt.Y - dist * Math.Sin(Angle - Math.PI / 2.0));
-                DbPt pt2 = new DbPt(line.ptEnd.X - dist * Math.Cos(Angle - Math.PI / 2.0), line.ptEnd.Y - dist * Math.Sin(Angle - Math.PI / 2.0));
-                return new DbLine(pt1, pt2, line.penIndex);
-            }
-            else
-            {
-                DbPt pt1 = new DbPt(line.ptSt.X + dist * Math.Cos(Angle - Math.PI / 2.0), line.ptSt.Y + dist * Math.Sin(Angle - Math.PI / 2.0));
-                DbPt pt2 = new DbPt(line.ptEnd.X + dist * Math.Cos(Angle - Math.PI / 2.0), line.ptEnd.Y + dist * Math.Sin(Angle - Math.PI / 2.0));
-                return new DbLine(pt1, pt2, line.penIndex);
-            }
-
-
+            return LineOffset(line, bl, dist);
         }
         /// <summary>
         /// 求解图形重心
