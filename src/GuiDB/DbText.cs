@@ -54,7 +54,7 @@ namespace GuiDB
         public DbText(System.IO.BinaryReader binaryReader)
         {
             int IDBack = binaryReader.ReadInt32();
-            if (IDBack == 0)
+            if (IDBack == 0 || IDBack == 1)
             {
                 TextStr = binaryReader.ReadString();
                 TypeIndex = binaryReader.ReadInt32();
@@ -67,6 +67,11 @@ namespace GuiDB
                 TextRec = new DbRec(binaryReader);
                 IsEnabled = binaryReader.ReadBoolean();
                 Tag = binaryReader.ReadInt32();
+                if (IDBack == 1)
+                {
+                    IfShx = binaryReader.ReadBoolean();
+                    if (IfShx) CalOutRec(null, 0);
+                }
             }
         }
 
@@ -91,7 +96,7 @@ namespace GuiDB
 
         public void DataSave(System.IO.BinaryWriter binaryWriter)
         {
-            binaryWriter.Write((int)0);
+            binaryWriter.Write((int)1);
 
             if (TextStr != null)
             {
@@ -111,6 +116,7 @@ namespace GuiDB
             TextRec.DataSave(binaryWriter);
             binaryWriter.Write(IsEnabled);
             binaryWriter.Write(Tag);
+            binaryWriter.Write(IfShx);
         }
 
         public void CalOutRec(System.Drawing.Graphics graphics, int TextScaleIndex)

@@ -292,7 +292,7 @@ namespace GuiDB
         public override void DataSave(BinaryWriter binaryWriter)
         {
             binaryWriter.Write(GetType().ToString());
-            binaryWriter.Write(0);
+            binaryWriter.Write(1);
             PubSave(binaryWriter);
             //类属性保存
             binaryWriter.Write(numName);
@@ -337,6 +337,7 @@ namespace GuiDB
             {
                 binaryWriter.Write(aa);
             }
+            binaryWriter.Write((int)deType);
         }
 
         /// <summary>
@@ -347,7 +348,7 @@ namespace GuiDB
         {
             int VersionID = binaryReader.ReadInt32();
 
-            if (VersionID == 0)
+            if (VersionID == 0 || VersionID == 1)
             {
                 PubLoad(binaryReader);
                 //类属性读取
@@ -397,6 +398,10 @@ namespace GuiDB
                 for (int i = 0; i < cc; i++)
                 {
                     notedist1.Add(binaryReader.ReadDouble());
+                }
+                if (VersionID == 1)
+                {
+                    deType = (WallDetailType)binaryReader.ReadInt32();
                 }
 
             }

@@ -591,7 +591,7 @@ namespace GuiDB
         {
             //二进制存储标识
             binaryWriter.Write(GetType().ToString());
-            binaryWriter.Write((int)0);
+            binaryWriter.Write((int)1);
 
             //父类对象保存
             PubSave(binaryWriter);
@@ -643,6 +643,10 @@ namespace GuiDB
 
             binaryWriter.Write((double)longRebarRatio);
             binaryWriter.Write((double)hoopRebarRatio);
+
+            binaryWriter.Write((int)deType);
+            binaryWriter.Write((int)wallLoft1);
+            binaryWriter.Write((int)wallLoft2);
         }
 
         /// <summary>
@@ -654,7 +658,7 @@ namespace GuiDB
             //二进制存储标识
             int judge = binaryReader.ReadInt32();
 
-            if (judge == 0)
+            if (judge == 0 || judge == 1)
             {
                 //父类对象读取
                 PubLoad(binaryReader);
@@ -705,6 +709,13 @@ namespace GuiDB
 
                 longRebarRatio = (double)binaryReader.ReadDouble();
                 hoopRebarRatio = (double)binaryReader.ReadDouble();
+
+                if (judge == 1)
+                {
+                    deType = (WallDetailType)binaryReader.ReadInt32();
+                    wallLoft1 = (WallRebarLoftType)binaryReader.ReadInt32();
+                    wallLoft2 = (WallRebarLoftType)binaryReader.ReadInt32();
+                }
             }
         }
 

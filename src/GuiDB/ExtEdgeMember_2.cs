@@ -531,7 +531,7 @@ namespace GuiDB
         public override void DataSave(System.IO.BinaryWriter binaryWriter)
         {
             binaryWriter.Write(this.GetType().ToString());
-            binaryWriter.Write(0);
+            binaryWriter.Write(1);
             PubSave(binaryWriter);
             binaryWriter.Write(numName);
             binaryWriter.Write(scale);
@@ -557,6 +557,9 @@ namespace GuiDB
             binaryWriter.Write(bSideLongSpace);
             binaryWriter.Write(longRebarRatio);
             binaryWriter.Write(hoopRebarRatio);
+            binaryWriter.Write((int)deType);
+            binaryWriter.Write((int)wallLoft1);
+            binaryWriter.Write((int)wallLoft2);
         }
         /// <summary>
         /// 提取图元数据字节
@@ -565,7 +568,7 @@ namespace GuiDB
         public override void DataLoad(System.IO.BinaryReader binaryReader)
         {
             int version = binaryReader.ReadInt32();
-            if (version == 0)
+            if (version == 0 || version == 1)
             {
                 PubLoad(binaryReader);
                 numName = binaryReader.ReadString();
@@ -592,6 +595,12 @@ namespace GuiDB
                 bSideLongSpace = binaryReader.ReadDouble();
                 longRebarRatio = binaryReader.ReadDouble();
                 hoopRebarRatio = binaryReader.ReadDouble();
+                if (version == 1)
+                {
+                    deType = (WallDetailType)binaryReader.ReadInt32();
+                    wallLoft1 = (WallRebarLoftType)binaryReader.ReadInt32();
+                    wallLoft2 = (WallRebarLoftType)binaryReader.ReadInt32();
+                }
             }
         }
         /// <summary>

@@ -464,7 +464,7 @@ namespace GuiDB
         public override void DataSave(BinaryWriter binaryWriter)
         {
             binaryWriter.Write(this.GetType().ToString());
-            binaryWriter.Write(0);
+            binaryWriter.Write(1);
             PubSave(binaryWriter);
             binaryWriter.Write(numName);
             binaryWriter.Write(scale);
@@ -495,12 +495,15 @@ namespace GuiDB
             binaryWriter.Write(bSideLongSpace);
             binaryWriter.Write(longRebarRatio);
             binaryWriter.Write(hoopRebarRatio);
+            binaryWriter.Write((int)deType);
+            binaryWriter.Write((int)wallLoft1);
+            binaryWriter.Write((int)wallLoft2);
         }
 
         public override void DataLoad(BinaryReader binaryReader)
         {
             int type = binaryReader.ReadInt32();
-            if(type == 0)
+            if(type == 0 || type == 1)
             {
                 PubLoad(binaryReader);
                 numName = binaryReader.ReadString();
@@ -532,6 +535,12 @@ namespace GuiDB
                 bSideLongSpace = binaryReader.ReadDouble();
                 longRebarRatio = binaryReader.ReadDouble();
                 hoopRebarRatio = binaryReader.ReadDouble();
+                if (type == 1)
+                {
+                    deType = (WallDetailType)binaryReader.ReadInt32();
+                    wallLoft1 = (WallRebarLoftType)binaryReader.ReadInt32();
+                    wallLoft2 = (WallRebarLoftType)binaryReader.ReadInt32();
+                }
             }
         }
 

@@ -491,7 +491,7 @@ System.ComponentModel.ReadOnly(false)]
         public override void DataSave(System.IO.BinaryWriter binaryWriter)
         {
             binaryWriter.Write(this.GetType().ToString());
-            binaryWriter.Write((int)0);
+            binaryWriter.Write((int)1);
             this.PubSave(binaryWriter);
 
             binaryWriter.Write(this.numName);
@@ -529,12 +529,16 @@ System.ComponentModel.ReadOnly(false)]
 
             binaryWriter.Write(this.longRebarRatio);
             binaryWriter.Write(this.hoopRebarRatio);
+            binaryWriter.Write((int)this.deType);
+            binaryWriter.Write((int)this.wallLoft1);
+            binaryWriter.Write((int)this.wallLoft2);
+            binaryWriter.Write((int)this.wallLoft3);
         }
 
         public override void DataLoad(System.IO.BinaryReader binaryReader)
         {
             int Version = binaryReader.ReadInt32();
-            if (Version == 0)
+            if (Version == 0 || Version == 1)
             {
                 this.PubLoad(binaryReader);
                 this.numName = binaryReader.ReadString();
@@ -573,6 +577,13 @@ System.ComponentModel.ReadOnly(false)]
 
                 this.longRebarRatio = binaryReader.ReadDouble();
                 this.hoopRebarRatio = binaryReader.ReadDouble();
+                if (Version == 1)
+                {
+                    this.deType = (WallDetailType)binaryReader.ReadInt32();
+                    this.wallLoft1 = (WallRebarLoftType)binaryReader.ReadInt32();
+                    this.wallLoft2 = (WallRebarLoftType)binaryReader.ReadInt32();
+                    this.wallLoft3 = (WallRebarLoftType)binaryReader.ReadInt32();
+                }
             }
         }
         #endregion

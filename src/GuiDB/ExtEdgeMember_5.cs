@@ -502,7 +502,7 @@ namespace GuiDB
         public override void DataSave(BinaryWriter binaryWriter)
         {
             binaryWriter.Write(GetType().ToString());//用于反射构建对象实例
-            binaryWriter.Write(0);//版本号
+            binaryWriter.Write(1);//版本号
             PubSave(binaryWriter);
             binaryWriter.Write(numName);
             binaryWriter.Write(scale);
@@ -535,6 +535,10 @@ namespace GuiDB
             binaryWriter.Write(bSideLongSpace);
             binaryWriter.Write(longRebarRatio);
             binaryWriter.Write(hoopRebarRatio);
+            binaryWriter.Write((int)deType);
+            binaryWriter.Write((int)wallLoft1);
+            binaryWriter.Write((int)wallLoft2);
+            binaryWriter.Write((int)wallLoft3);
         }
 
         /// <summary>
@@ -545,7 +549,7 @@ namespace GuiDB
         {
             int iVersion = binaryReader.ReadInt32();
 
-            if (iVersion == 0)//当前版本
+            if (iVersion == 0 || iVersion == 1)//旧版本、当前版本
             {
                 PubLoad(binaryReader);
                 this.numName = binaryReader.ReadString();
@@ -579,6 +583,13 @@ namespace GuiDB
                 this.bSideLongSpace = binaryReader.ReadDouble();
                 this.longRebarRatio = binaryReader.ReadDouble();
                 this.hoopRebarRatio = binaryReader.ReadDouble();
+                if (iVersion == 1)
+                {
+                    this.deType = (WallDetailType)binaryReader.ReadInt32();
+                    this.wallLoft1 = (WallRebarLoftType)binaryReader.ReadInt32();
+                    this.wallLoft2 = (WallRebarLoftType)binaryReader.ReadInt32();
+                    this.wallLoft3 = (WallRebarLoftType)binaryReader.ReadInt32();
+                }
             }
         }
 

@@ -991,6 +991,10 @@ namespace GuiDB
 
                     guiProject.naturalFlManage.DataLoad(reader);
                 }
+                else
+                {
+                    throw new InvalidDataException("项目数据版本号 " + verint);
+                }
 
                 #region 创建梁、柱、墙、板的实体显示
                 foreach (var floor in guiProject.GFloors)

@@ -265,12 +265,12 @@ namespace GuiDB.Tests
             GuiView view = Start();
             List<DbElement> eles = new List<DbElement>
             {
-                new ExtEdgeMember_1(new DbPt(0, 0), 200, 600),
-                new ExtEdgeMember_2(new DbPt(0, 0), 200, 400, 400, 200) { CorDia = 20 },
-                new ExtEdgeMember_3(new DbPt(0, 0), 200, 400, 300, 200, 300),
-                new ExtEdgeMember_4(new DbPt(0, 0), 200, 200, 200, 200, 300, 200, 300, 200, 300),
-                new ExtEdgeMember_5(new DbPt(0, 0), 200, 200, 200, 300, 200, 300),
-                new ExtEdgeMember_11(new DbPt(0, 0), 300, 200, 300, 300, 200, 300),
+                new ExtEdgeMember_1(new DbPt(0, 0), 200, 600) { DeType = WallDetailType.Num1 },
+                new ExtEdgeMember_2(new DbPt(0, 0), 200, 400, 400, 200) { CorDia = 20, WallLoft2 = WallRebarLoftType.Num4 },
+                new ExtEdgeMember_3(new DbPt(0, 0), 200, 400, 300, 200, 300) { DeType = WallDetailType.Num2, WallLoft2 = WallRebarLoftType.Num5 },
+                new ExtEdgeMember_4(new DbPt(0, 0), 200, 200, 200, 200, 300, 200, 300, 200, 300) { DeType = WallDetailType.Num1, WallLoft3 = WallRebarLoftType.Num6 },
+                new ExtEdgeMember_5(new DbPt(0, 0), 200, 200, 200, 300, 200, 300) { DeType = WallDetailType.Num2, WallLoft3 = WallRebarLoftType.Num1 },
+                new ExtEdgeMember_11(new DbPt(0, 0), 300, 200, 300, 300, 200, 300) { DeType = WallDetailType.Num2, WallLoft1 = WallRebarLoftType.Num2 },
                 new ExtStirrupBar(new DbPt(0, 800), new DbPt(2000, 800), new DbPt(2000, 0), new DbPt(0, 0)) { hook = StiHook.Num1 },
                 new ExtStirrupBar1(new DbPt(0, 0), new DbPt(300, 400), new DbPt(0, 0), new DbPt(0, 0)) { arcStir = ArcSti.Num2 },
                 new ExtTieBar(new DbPt(0, 0), new DbPt(1000, 0)),
@@ -296,6 +296,18 @@ namespace GuiDB.Tests
             Assert.Equal("5_20", loaded.GElements[1].Texts[0].TextStr);
             Assert.Equal("1.047", ((ColumnDetail_1)loaded.GElements[9]).RebarRatio);
             Assert.Equal(400, ((PolyColumnDetail)loaded.GElements[11]).LeftExtension);
+            // 大样类型与放样方式随文件保存
+            Assert.Equal(WallDetailType.Num1, ((ExtEdgeMember_1)loaded.GElements[0]).DeType);
+            Assert.Equal(WallRebarLoftType.Num4, ((ExtEdgeMember_2)loaded.GElements[1]).WallLoft2);
+            Assert.Equal(WallRebarLoftType.Num5, ((ExtEdgeMember_3)loaded.GElements[2]).WallLoft2);
+            Assert.Equal(WallRebarLoftType.Num6, ((ExtEdgeMember_4)loaded.GElements[3]).WallLoft3);
+            Assert.Equal(WallRebarLoftType.Num1, ((ExtEdgeMember_5)loaded.GElements[4]).WallLoft3);
+            Assert.Equal(WallRebarLoftType.Num2, ((ExtEdgeMember_11)loaded.GElements[5]).WallLoft1);
+            for (int i = 0; i < 6; i++)
+            {
+                loaded.GElements[i].Activate();
+                Assert.Equal(eles[i].Lines.Count, loaded.GElements[i].Lines.Count);
+            }
         }
 
         // ---------------------------------------------------------------- rules and branches

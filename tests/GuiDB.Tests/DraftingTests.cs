@@ -358,12 +358,18 @@ namespace GuiDB.Tests
             GuiView stan = Floor(out EBDB db);
             GuiView view = new GuiView { ViewName = "大样" };
             view.GElements.AddRange(AllDrafting(db.GProject.GNatuViews));
+            DbText.strPoints = new ShxReader.StringPoints();
+            DbText shx = view.GElements[13].Texts[0];
+            shx.IfShx = true;           // 形文字
+            shx.CalOutRec(null, 0);
             byte[] saved = Save(view);
 
             GuiView loaded = new GuiView();
             loaded.DataLoad(new BinaryReader(new MemoryStream(saved)));
             Assert.Equal(view.GElements.Select(e => e.GetType()), loaded.GElements.Select(e => e.GetType()));
             Assert.Equal(saved, Save(loaded));
+            Assert.True(loaded.GElements[13].Texts[0].IfShx);
+            Assert.Equal(shx.GPath.PointCount, loaded.GElements[13].Texts[0].GPath.PointCount);
             for (int i = 0; i < loaded.GElements.Count; i++)
             {
                 DbElement ele = loaded.GElements[i];

@@ -169,6 +169,12 @@ namespace GuiDB.Tests
             Assert.Equal(400, Assert.IsType<GuiCircle>(back.GViews[1].GElements.Single()).Dia);
             Assert.Equal(pro.GLineStyleManage_user.GetUseLineStyleList().Count, back.GLineStyleManage_user.LineStyleInfoList.Count);
             Assert.Equal(8, back.GTextStyleManage_user.TextStyleInfoList.Length);
+
+            // 更高版本的文件：不当作空项目读入
+            File.WriteAllBytes(path, BitConverter.GetBytes(5).Concat(File.ReadAllBytes(path).Skip(4)).ToArray());
+            GuiProject newer = null;
+            Record.Exception(() => newer = GuiProject.ProLoad(path));   // 无界面时消息框抛出
+            Assert.Null(newer);
         }
 
         // ---------- structural members ----------
